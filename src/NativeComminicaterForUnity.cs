@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/// <summary>
+/// Declares no members and carries no state.
+/// </summary>
+public class NativeComminicaterForUnity{
+
+
+	
+}
