@@ -35,6 +35,7 @@ public class ClientApplication : IDisposable
     public void update(float dt)
     {
         env.Tick();
+        LuaGlobal.RunQueuedActions();
         // This runs every frame. The nil check lets it tick before the entrance script has defined
         // time_manager.
         env.DoString("if time_manager ~= nil then time_manager:update() end", "chunk");

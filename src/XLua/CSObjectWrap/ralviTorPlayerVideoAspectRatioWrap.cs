@@ -43,7 +43,7 @@ namespace XLua.CSObjectWrap
             {
                 // There is no range check, so any integer becomes a VideoAspectRatio, named or
                 // not.
-                translator.PushiHumanPlayerVideoAspectRatio(L, (ralviTor.Player.VideoAspectRatio)LuaAPI.xlua_tointeger(L, 1));
+                translator.PushralviTorPlayerVideoAspectRatio(L, (ralviTor.Player.VideoAspectRatio)LuaAPI.xlua_tointeger(L, 1));
             }
             else if (lua_type == LuaTypes.LUA_TSTRING)
             {
@@ -51,27 +51,27 @@ namespace XLua.CSObjectWrap
                 // branch here as well as a RegisterObject line above.
                 if (LuaAPI.xlua_is_eq_str(L, 1, "NoScaling"))
                 {
-                    translator.PushiHumanPlayerVideoAspectRatio(L, ralviTor.Player.VideoAspectRatio.NoScaling);
+                    translator.PushralviTorPlayerVideoAspectRatio(L, ralviTor.Player.VideoAspectRatio.NoScaling);
                 }
                 else if (LuaAPI.xlua_is_eq_str(L, 1, "FitVertically"))
                 {
-                    translator.PushiHumanPlayerVideoAspectRatio(L, ralviTor.Player.VideoAspectRatio.FitVertically);
+                    translator.PushralviTorPlayerVideoAspectRatio(L, ralviTor.Player.VideoAspectRatio.FitVertically);
                 }
                 else if (LuaAPI.xlua_is_eq_str(L, 1, "FitHorizontally"))
                 {
-                    translator.PushiHumanPlayerVideoAspectRatio(L, ralviTor.Player.VideoAspectRatio.FitHorizontally);
+                    translator.PushralviTorPlayerVideoAspectRatio(L, ralviTor.Player.VideoAspectRatio.FitHorizontally);
                 }
                 else if (LuaAPI.xlua_is_eq_str(L, 1, "FitInside"))
                 {
-                    translator.PushiHumanPlayerVideoAspectRatio(L, ralviTor.Player.VideoAspectRatio.FitInside);
+                    translator.PushralviTorPlayerVideoAspectRatio(L, ralviTor.Player.VideoAspectRatio.FitInside);
                 }
                 else if (LuaAPI.xlua_is_eq_str(L, 1, "FitOutside"))
                 {
-                    translator.PushiHumanPlayerVideoAspectRatio(L, ralviTor.Player.VideoAspectRatio.FitOutside);
+                    translator.PushralviTorPlayerVideoAspectRatio(L, ralviTor.Player.VideoAspectRatio.FitOutside);
                 }
                 else if (LuaAPI.xlua_is_eq_str(L, 1, "Stretch"))
                 {
-                    translator.PushiHumanPlayerVideoAspectRatio(L, ralviTor.Player.VideoAspectRatio.Stretch);
+                    translator.PushralviTorPlayerVideoAspectRatio(L, ralviTor.Player.VideoAspectRatio.Stretch);
                 }
                 else
                 {

@@ -37,7 +37,7 @@ namespace XLua.CSObjectWrap
             {
                 // Any integer is cast without a range check, so a number that is neither Hard nor
                 // Soft still yields an enum value.
-                translator.PushiHumanPlayerVideoDecodeType(L, (ralviTor.Player.VideoDecodeType)LuaAPI.xlua_tointeger(L, 1));
+                translator.PushralviTorPlayerVideoDecodeType(L, (ralviTor.Player.VideoDecodeType)LuaAPI.xlua_tointeger(L, 1));
             }
             else if (lua_type == LuaTypes.LUA_TSTRING)
             {
@@ -45,11 +45,11 @@ namespace XLua.CSObjectWrap
                 // below.
                 if (LuaAPI.xlua_is_eq_str(L, 1, "Hard"))
                 {
-                    translator.PushiHumanPlayerVideoDecodeType(L, ralviTor.Player.VideoDecodeType.Hard);
+                    translator.PushralviTorPlayerVideoDecodeType(L, ralviTor.Player.VideoDecodeType.Hard);
                 }
                 else if (LuaAPI.xlua_is_eq_str(L, 1, "Soft"))
                 {
-                    translator.PushiHumanPlayerVideoDecodeType(L, ralviTor.Player.VideoDecodeType.Soft);
+                    translator.PushralviTorPlayerVideoDecodeType(L, ralviTor.Player.VideoDecodeType.Soft);
                 }
                 else
                 {

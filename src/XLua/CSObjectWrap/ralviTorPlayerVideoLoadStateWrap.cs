@@ -40,7 +40,7 @@ namespace XLua.CSObjectWrap
             {
                 // The integer is cast without a check, so out-of-range numbers still produce a
                 // VideoLoadState.
-                translator.PushiHumanPlayerVideoLoadState(L, (ralviTor.Player.VideoLoadState)LuaAPI.xlua_tointeger(L, 1));
+                translator.PushralviTorPlayerVideoLoadState(L, (ralviTor.Player.VideoLoadState)LuaAPI.xlua_tointeger(L, 1));
             }
             else if (lua_type == LuaTypes.LUA_TSTRING)
             {
@@ -48,19 +48,19 @@ namespace XLua.CSObjectWrap
                 // match.
                 if (LuaAPI.xlua_is_eq_str(L, 1, "Unknown"))
                 {
-                    translator.PushiHumanPlayerVideoLoadState(L, ralviTor.Player.VideoLoadState.Unknown);
+                    translator.PushralviTorPlayerVideoLoadState(L, ralviTor.Player.VideoLoadState.Unknown);
                 }
                 else if (LuaAPI.xlua_is_eq_str(L, 1, "Playable"))
                 {
-                    translator.PushiHumanPlayerVideoLoadState(L, ralviTor.Player.VideoLoadState.Playable);
+                    translator.PushralviTorPlayerVideoLoadState(L, ralviTor.Player.VideoLoadState.Playable);
                 }
                 else if (LuaAPI.xlua_is_eq_str(L, 1, "PlaythroughOK"))
                 {
-                    translator.PushiHumanPlayerVideoLoadState(L, ralviTor.Player.VideoLoadState.PlaythroughOK);
+                    translator.PushralviTorPlayerVideoLoadState(L, ralviTor.Player.VideoLoadState.PlaythroughOK);
                 }
                 else if (LuaAPI.xlua_is_eq_str(L, 1, "Stalled"))
                 {
-                    translator.PushiHumanPlayerVideoLoadState(L, ralviTor.Player.VideoLoadState.Stalled);
+                    translator.PushralviTorPlayerVideoLoadState(L, ralviTor.Player.VideoLoadState.Stalled);
                 }
                 else
                 {

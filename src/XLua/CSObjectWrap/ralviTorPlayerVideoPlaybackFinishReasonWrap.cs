@@ -38,21 +38,21 @@ namespace XLua.CSObjectWrap
             if (lua_type == LuaTypes.LUA_TNUMBER)
             {
                 // Numbers bypass the name list and are cast unchecked.
-                translator.PushiHumanPlayerVideoPlaybackFinishReason(L, (ralviTor.Player.VideoPlaybackFinishReason)LuaAPI.xlua_tointeger(L, 1));
+                translator.PushralviTorPlayerVideoPlaybackFinishReason(L, (ralviTor.Player.VideoPlaybackFinishReason)LuaAPI.xlua_tointeger(L, 1));
             }
             else if (lua_type == LuaTypes.LUA_TSTRING)
             {
                 if (LuaAPI.xlua_is_eq_str(L, 1, "Ended"))
                 {
-                    translator.PushiHumanPlayerVideoPlaybackFinishReason(L, ralviTor.Player.VideoPlaybackFinishReason.Ended);
+                    translator.PushralviTorPlayerVideoPlaybackFinishReason(L, ralviTor.Player.VideoPlaybackFinishReason.Ended);
                 }
                 else if (LuaAPI.xlua_is_eq_str(L, 1, "Error"))
                 {
-                    translator.PushiHumanPlayerVideoPlaybackFinishReason(L, ralviTor.Player.VideoPlaybackFinishReason.Error);
+                    translator.PushralviTorPlayerVideoPlaybackFinishReason(L, ralviTor.Player.VideoPlaybackFinishReason.Error);
                 }
                 else if (LuaAPI.xlua_is_eq_str(L, 1, "UserExited"))
                 {
-                    translator.PushiHumanPlayerVideoPlaybackFinishReason(L, ralviTor.Player.VideoPlaybackFinishReason.UserExited);
+                    translator.PushralviTorPlayerVideoPlaybackFinishReason(L, ralviTor.Player.VideoPlaybackFinishReason.UserExited);
                 }
                 else
                 {

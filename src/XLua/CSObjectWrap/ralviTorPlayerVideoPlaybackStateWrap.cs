@@ -42,7 +42,7 @@ namespace XLua.CSObjectWrap
             {
                 // Any integer is cast as it is, so a value outside the six states still comes
                 // through as a VideoPlaybackState.
-                translator.PushiHumanPlayerVideoPlaybackState(L, (ralviTor.Player.VideoPlaybackState)LuaAPI.xlua_tointeger(L, 1));
+                translator.PushralviTorPlayerVideoPlaybackState(L, (ralviTor.Player.VideoPlaybackState)LuaAPI.xlua_tointeger(L, 1));
             }
             else if (lua_type == LuaTypes.LUA_TSTRING)
             {
@@ -50,27 +50,27 @@ namespace XLua.CSObjectWrap
                 // registers members with the same names, but the two are different types.
                 if (LuaAPI.xlua_is_eq_str(L, 1, "Stopped"))
                 {
-                    translator.PushiHumanPlayerVideoPlaybackState(L, ralviTor.Player.VideoPlaybackState.Stopped);
+                    translator.PushralviTorPlayerVideoPlaybackState(L, ralviTor.Player.VideoPlaybackState.Stopped);
                 }
                 else if (LuaAPI.xlua_is_eq_str(L, 1, "Playing"))
                 {
-                    translator.PushiHumanPlayerVideoPlaybackState(L, ralviTor.Player.VideoPlaybackState.Playing);
+                    translator.PushralviTorPlayerVideoPlaybackState(L, ralviTor.Player.VideoPlaybackState.Playing);
                 }
                 else if (LuaAPI.xlua_is_eq_str(L, 1, "Paused"))
                 {
-                    translator.PushiHumanPlayerVideoPlaybackState(L, ralviTor.Player.VideoPlaybackState.Paused);
+                    translator.PushralviTorPlayerVideoPlaybackState(L, ralviTor.Player.VideoPlaybackState.Paused);
                 }
                 else if (LuaAPI.xlua_is_eq_str(L, 1, "Interrupted"))
                 {
-                    translator.PushiHumanPlayerVideoPlaybackState(L, ralviTor.Player.VideoPlaybackState.Interrupted);
+                    translator.PushralviTorPlayerVideoPlaybackState(L, ralviTor.Player.VideoPlaybackState.Interrupted);
                 }
                 else if (LuaAPI.xlua_is_eq_str(L, 1, "SeekingForward"))
                 {
-                    translator.PushiHumanPlayerVideoPlaybackState(L, ralviTor.Player.VideoPlaybackState.SeekingForward);
+                    translator.PushralviTorPlayerVideoPlaybackState(L, ralviTor.Player.VideoPlaybackState.SeekingForward);
                 }
                 else if (LuaAPI.xlua_is_eq_str(L, 1, "SeekingBackward"))
                 {
-                    translator.PushiHumanPlayerVideoPlaybackState(L, ralviTor.Player.VideoPlaybackState.SeekingBackward);
+                    translator.PushralviTorPlayerVideoPlaybackState(L, ralviTor.Player.VideoPlaybackState.SeekingBackward);
                 }
                 else
                 {

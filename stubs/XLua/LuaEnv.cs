@@ -1,0 +1,371 @@
+// Stand-in for XLua's LuaEnv, LuaBase, LuaFunction, LuaTable and LuaException: a real Lua 5.4 state
+// (created through KeraLua) with the standard libraries, CS, typeof, print through Debug.Log, and
+// require through the added loaders and builtins.
+using System;
+using System.Collections.Generic;
+using System.Text;
+using XLua.LuaDLL;
+using LuaAPI = XLua.LuaDLL.Lua;
+
+namespace XLua
+{
+    public class LuaException : Exception
+    {
+        public LuaException(string message) : base(message)
+        {
+        }
+    }
+
+    /// <summary>
+    /// A Lua value held by C# through a registry reference. The reference is released by Dispose, or,
+    /// when the finalizer runs instead, by the environment's next Tick on the main thread.
+    /// </summary>
+    public abstract class LuaBase : IDisposable
+    {
+        protected bool disposed;
+        protected readonly int luaReference;
+        protected readonly LuaEnv luaEnv;
+
+        protected LuaBase(int reference, LuaEnv luaenv)
+        {
+            luaReference = reference;
+            luaEnv = luaenv;
+        }
+
+        ~LuaBase()
+        {
+            Dispose(false);
+        }
+
+        public void Dispose()
+        {
+            Dispose(true);
+            GC.SuppressFinalize(this);
+        }
+
+        public virtual void Dispose(bool disposeManagedResources)
+        {
+            if (!disposed)
+            {
+                disposed = true;
+                luaEnv?.ReleaseReference(luaReference, disposeManagedResources);
+            }
+        }
+
+        internal LuaEnv Env { get { return luaEnv; } }
+
+        internal void Push(IntPtr L)
+        {
+            LuaAPI.lua_getref(L, luaReference);
+        }
+    }
+
+    public class LuaFunction : LuaBase
+    {
+        public LuaFunction(int reference, LuaEnv luaenv) : base(reference, luaenv)
+        {
+        }
+
+        /// <summary>Leaves the error function and this function on the stack; returns the old top.</summary>
+        int Begin(out IntPtr L)
+        {
+            L = luaEnv.L;
+            if (disposed || L == IntPtr.Zero)
+            {
+                throw new InvalidOperationException("LuaFunction used after dispose");
+            }
+            int oldTop = LuaAPI.lua_gettop(L);
+            LuaAPI.load_error_func(L, luaEnv.errorFuncRef);
+            LuaAPI.lua_getref(L, luaReference);
+            return oldTop;
+        }
+
+        void Invoke(IntPtr L, int oldTop, int nArgs, int nResults)
+        {
+            if (LuaAPI.lua_pcall(L, nArgs, nResults, oldTop + 1) != 0)
+            {
+                luaEnv.ThrowExceptionFromError(oldTop);
+            }
+        }
+
+        public void Action()
+        {
+            IntPtr L;
+            int oldTop = Begin(out L);
+            Invoke(L, oldTop, 0, 0);
+            LuaAPI.lua_settop(L, oldTop);
+        }
+
+        public void Action<T>(T a)
+        {
+            IntPtr L;
+            int oldTop = Begin(out L);
+            luaEnv.translator.PushAny(L, a);
+            Invoke(L, oldTop, 1, 0);
+            LuaAPI.lua_settop(L, oldTop);
+        }
+
+        public void Action<T1, T2>(T1 a1, T2 a2)
+        {
+            IntPtr L;
+            int oldTop = Begin(out L);
+            luaEnv.translator.PushAny(L, a1);
+            luaEnv.translator.PushAny(L, a2);
+            Invoke(L, oldTop, 2, 0);
+            LuaAPI.lua_settop(L, oldTop);
+        }
+
+        public object[] Call(params object[] args)
+        {
+            return Call(args, null);
+        }
+
+        /// <summary>Calls with the arguments; results are converted to returnTypes where given.</summary>
+        public object[] Call(object[] args, Type[] returnTypes)
+        {
+            IntPtr L;
+            int oldTop = Begin(out L);
+            int n = args == null ? 0 : args.Length;
+            LuaAPI.lua_checkstack(L, n + 2);
+            for (int i = 0; i < n; i++)
+            {
+                luaEnv.translator.PushAny(L, args[i]);
+            }
+            Invoke(L, oldTop, n, LuaAPI.LUA_MULTRET);
+            object[] results = luaEnv.translator.PopResults(L, oldTop + 2, returnTypes);
+            LuaAPI.lua_settop(L, oldTop);
+            return results;
+        }
+
+        /// <summary>The call behind every delegate made from a Lua function.</summary>
+        public object InvokeForDelegate(object[] args, Type returnType)
+        {
+            IntPtr L;
+            int oldTop = Begin(out L);
+            LuaAPI.lua_checkstack(L, args.Length + 2);
+            foreach (object a in args)
+            {
+                luaEnv.translator.PushAny(L, a);
+            }
+            Invoke(L, oldTop, args.Length, 1);
+            object ret = null;
+            if (returnType != typeof(void))
+            {
+                ret = luaEnv.translator.GetObject(L, oldTop + 2, returnType);
+                if (ret == null && returnType.IsValueType)
+                {
+                    ret = Activator.CreateInstance(returnType);
+                }
+            }
+            LuaAPI.lua_settop(L, oldTop);
+            return ret;
+        }
+    }
+
+    public class LuaTable : LuaBase
+    {
+        public LuaTable(int reference, LuaEnv luaenv) : base(reference, luaenv)
+        {
+        }
+
+        public TValue Get<TValue>(string key)
+        {
+            return Get<string, TValue>(key);
+        }
+
+        /// <summary>table[key], metamethods included, converted to TValue.</summary>
+        public TValue Get<TKey, TValue>(TKey key)
+        {
+            IntPtr L = luaEnv.L;
+            int oldTop = LuaAPI.lua_gettop(L);
+            LuaAPI.lua_getref(L, luaEnv.translator.helperGet);
+            Push(L);
+            luaEnv.translator.PushAny(L, key);
+            if (LuaAPI.lua_pcall(L, 2, 1, 0) != 0)
+            {
+                luaEnv.ThrowExceptionFromError(oldTop);
+            }
+            object v = luaEnv.translator.GetObject(L, -1, typeof(TValue));
+            LuaAPI.lua_settop(L, oldTop);
+            return v == null ? default(TValue) : (TValue)v;
+        }
+
+        public void Set<TKey, TValue>(TKey key, TValue value)
+        {
+            IntPtr L = luaEnv.L;
+            int oldTop = LuaAPI.lua_gettop(L);
+            LuaAPI.lua_getref(L, luaEnv.translator.helperSet);
+            Push(L);
+            luaEnv.translator.PushAny(L, key);
+            luaEnv.translator.PushAny(L, value);
+            if (LuaAPI.lua_pcall(L, 3, 0, 0) != 0)
+            {
+                luaEnv.ThrowExceptionFromError(oldTop);
+            }
+            LuaAPI.lua_settop(L, oldTop);
+        }
+    }
+
+    public class LuaEnv : IDisposable
+    {
+        public delegate byte[] CustomLoader(ref string filepath);
+
+        public IntPtr L;
+        public ObjectTranslator translator;
+        public int errorFuncRef = -1;
+
+        KeraLua.Lua state;
+        readonly List<CustomLoader> customLoaders = new List<CustomLoader>();
+        readonly Queue<int> releasedRefs = new Queue<int>();
+
+        public LuaEnv()
+        {
+            state = new KeraLua.Lua(true);
+            L = state.Handle;
+            translator = new ObjectTranslator(this, L);
+            ObjectTranslatorPool.Instance.Add(L, translator);
+            translator.Init(L, new lua_CSFunction(Print), new lua_CSFunction(Searcher));
+            errorFuncRef = translator.helperError;
+        }
+
+        public LuaTable Global
+        {
+            get
+            {
+                LuaAPI.lua_rawgeti(L, LuaAPI.LUA_REGISTRYINDEX, 2); // LUA_RIDX_GLOBALS
+                return new LuaTable(LuaAPI.luaL_ref(L, LuaAPI.LUA_REGISTRYINDEX), this);
+            }
+        }
+
+        public void AddLoader(CustomLoader loader)
+        {
+            customLoaders.Add(loader);
+        }
+
+        /// <summary>require(name) gets what the initer pushes.</summary>
+        public void AddBuildin(string name, lua_CSFunction initer)
+        {
+            LuaAPI.lua_getref(L, translator.helperPreload);
+            LuaAPI.lua_pushstring(L, name);
+            translator.PushFunction(L, initer);
+            LuaAPI.lua_pcall(L, 2, 0, 0);
+        }
+
+        public object[] DoString(string chunk, string chunkName = "chunk", LuaTable env = null)
+        {
+            return DoString(Encoding.UTF8.GetBytes(chunk), chunkName, env);
+        }
+
+        public object[] DoString(byte[] chunk, string chunkName = "chunk", LuaTable env = null)
+        {
+            int oldTop = LuaAPI.lua_gettop(L);
+            int errFunc = LuaAPI.load_error_func(L, errorFuncRef);
+            if (LuaAPI.luaL_loadbuffer(L, chunk, chunkName) == 0)
+            {
+                if (env != null)
+                {
+                    env.Push(L);
+                    if (LuaAPI.lua_setupvalue(L, -2, 1) == IntPtr.Zero)
+                    {
+                        LuaAPI.lua_pop(L, 1);
+                    }
+                }
+                if (LuaAPI.lua_pcall(L, 0, LuaAPI.LUA_MULTRET, errFunc) == 0)
+                {
+                    object[] results = translator.PopResults(L, errFunc + 1, null);
+                    LuaAPI.lua_settop(L, oldTop);
+                    return results;
+                }
+            }
+            ThrowExceptionFromError(oldTop);
+            return null;
+        }
+
+        /// <summary>Throws the message on top of the stack as a LuaException, first setting the top to oldTop.</summary>
+        public void ThrowExceptionFromError(int oldTop)
+        {
+            string message = LuaAPI.lua_tostring(L, -1) ?? ("lua error of type " + LuaAPI.lua_type(L, -1));
+            LuaAPI.lua_settop(L, oldTop);
+            throw new LuaException(message);
+        }
+
+        /// <summary>Releases the references that finalizers gave up since the last tick.</summary>
+        public void Tick()
+        {
+            if (L == IntPtr.Zero)
+            {
+                return;
+            }
+            lock (releasedRefs)
+            {
+                while (releasedRefs.Count > 0)
+                {
+                    LuaAPI.luaL_unref(L, LuaAPI.LUA_REGISTRYINDEX, releasedRefs.Dequeue());
+                }
+            }
+        }
+
+        public void GC()
+        {
+            Tick();
+            LuaAPI.lua_gc(L, 2, 0); // LUA_GCCOLLECT
+        }
+
+        internal void ReleaseReference(int reference, bool onMainThread)
+        {
+            if (L == IntPtr.Zero)
+            {
+                return;
+            }
+            if (onMainThread)
+            {
+                LuaAPI.luaL_unref(L, LuaAPI.LUA_REGISTRYINDEX, reference);
+                return;
+            }
+            lock (releasedRefs)
+            {
+                releasedRefs.Enqueue(reference);
+            }
+        }
+
+        public void Dispose()
+        {
+            if (L == IntPtr.Zero)
+            {
+                return;
+            }
+            state.Close();
+            ObjectTranslatorPool.Instance.Remove(L);
+            translator.ReleaseFunctions();
+            L = IntPtr.Zero;
+        }
+
+        int Print(IntPtr L)
+        {
+            UnityEngine.Debug.Log(LuaAPI.lua_tostring(L, 1));
+            return 0;
+        }
+
+        /// <summary>The package searcher: asks each loader; the name it leaves is the chunk's name.</summary>
+        int Searcher(IntPtr L)
+        {
+            string name = LuaAPI.lua_tostring(L, 1);
+            foreach (CustomLoader loader in customLoaders)
+            {
+                string real = name;
+                byte[] bytes = loader(ref real);
+                if (bytes != null)
+                {
+                    if (LuaAPI.luaL_loadbuffer(L, bytes, "@" + real) != 0)
+                    {
+                        return LuaAPI.luaL_error(L, "error loading module " + name + " from CustomLoader:\n\t" + LuaAPI.lua_tostring(L, -1));
+                    }
+                    LuaAPI.lua_pushstring(L, real);
+                    return 2;
+                }
+            }
+            LuaAPI.lua_pushstring(L, "\n\tno such file '" + name + "' in CustomLoaders!");
+            return 1;
+        }
+    }
+}
