@@ -46,7 +46,11 @@ public static class Program
     /// <summary>The scene: AppController with its entrance and base prefab, and WebResourceManager.</summary>
     public static void LoadScene(string entrance)
     {
+        // A prefab is no scene object: the template sits under an inactive holder, out of Find's reach.
+        var prefabs = new GameObject("Prefabs");
+        prefabs.SetActive(false);
         var basePrefab = new GameObject("AppRoot");
+        basePrefab.transform.SetParent(prefabs.transform);
         var app = new GameObject("AppController");
         var controller = app.AddComponent<AppController>();
         controller.entrance = new TextAsset(entrance);

@@ -647,15 +647,17 @@ public class GameObjectAudioPlayer : MonoBehaviour {
     }
 
     /// <summary>
-    /// Only replays the existing clip when already in Playing; otherwise, with a url set, it starts
-    /// or restarts a download, and with neither it does nothing.
+    /// Plays the held clip again from the start (moving to Playing from any other state); without a
+    /// clip, with a url set, it goes to Downloading, and with neither it does nothing.
     /// </summary>
     public void play() {
         if (source != null && source.clip != null ) {
             if (state == PlayerState.Playing) {
                 source.Play();
-                return;
+            } else {
+                change_state_to(PlayerState.Playing);
             }
+            return;
         }
         if (!string.IsNullOrEmpty(url)) {
             change_state_to(PlayerState.Downloading);

@@ -270,7 +270,8 @@ public class GameObjectSpriteLoader : MonoBehaviour
                     {
                         fileInfo.Delete();
                     }
-                    // This throws if the png directory does not exist. No shown code creates it.
+                    // The png directory is created on first use.
+                    fileInfo.Directory.Create();
                     FileStream file = fileInfo.Create();
                     file.Write(bytes, 0, bytes.Length);
                     file.Flush();

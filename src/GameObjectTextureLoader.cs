@@ -223,6 +223,7 @@ public class GameObjectTextureLoader : MonoBehaviour
                     {
                         fileInfo.Delete();
                     }
+                    fileInfo.Directory.Create();
                     FileStream file = fileInfo.Create();
                     file.Write(bytes, 0, bytes.Length);
                     file.Flush();

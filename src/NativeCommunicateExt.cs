@@ -381,9 +381,7 @@ public static class GameObjectScheduleExtension {
 		}
 		GameObjectScheduler scheduler = obj.AddComponent<GameObjectScheduler> ();
 		scheduler.userData = userdata;
-		// Called before OnceMode and delay are set; the fix_ variants differ from the plain ones
-		// only by this call.
-		scheduler.FixedUpdate ();
+		scheduler.FixMode ();
 		scheduler.OnceMode ();
 		scheduler.delay = delay;
 		scheduler.callback = callback;
@@ -407,7 +405,7 @@ public static class GameObjectScheduleExtension {
 			return 0;
 		}
 		GameObjectScheduler scheduler = obj.AddComponent<GameObjectScheduler> ();
-		scheduler.FixedUpdate ();
+		scheduler.FixMode ();
 		scheduler.userData = userdata;
 		scheduler.interval = intval;
 		scheduler.callback = callback;
@@ -432,7 +430,7 @@ public static class GameObjectScheduleExtension {
 			return 0;
 		}
 		GameObjectScheduler scheduler = obj.AddComponent<GameObjectScheduler> ();
-		scheduler.FixedUpdate ();
+		scheduler.FixMode ();
 		scheduler.userData = userdata;
 		scheduler.interval = intval;
 		scheduler.delay = delay;

@@ -11,7 +11,7 @@ namespace UnityEngine
     /// Stand-in addition: drives what Unity's player loop does. One Step is one frame:
     /// Time advances; Start (for behaviours not yet started), FixedUpdate (once per frame, with
     /// Time.fixedDeltaTime unchanged), Update; onFrame (devices); coroutines; LateUpdate;
-    /// end-of-frame coroutines; then the pending destroys.
+    /// OnRenderObject (rendering); end-of-frame coroutines; then the pending destroys.
     /// </summary>
     public static class EngineLoop
     {
@@ -43,6 +43,7 @@ namespace UnityEngine
             onFrame?.Invoke(Time.deltaTime);
             RunCoroutines(false);
             foreach (var b in behaviours.ToArray()) if (Live(b) && b.started) Message(b, "LateUpdate");
+            foreach (var b in behaviours.ToArray()) if (Live(b) && b.started) Message(b, "OnRenderObject");
             RunCoroutines(true);
             DestroyPending();
         }

@@ -1,13 +1,33 @@
-// Stand-in for Unity's engine: web requests (UnityEngine.Networking) with their handlers; the shapes only, requests are not sent yet.
+// Stand-in for Unity's engine: web requests (UnityEngine.Networking) with their handlers. http(s) goes
+// through HttpClient and file:// URLs are read from disk, off the main thread; a request completes on the
+// main thread in the frame loop, where a coroutine waiting on its operation then resumes.
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Net.Http;
 using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
+using StbImageSharp;
 
 namespace UnityEngine.Networking
 {
     public class UnityWebRequest : IDisposable
     {
+        static readonly HttpClient client = new HttpClient { Timeout = Timeout.InfiniteTimeSpan };
+        static readonly List<UnityWebRequest> pending = new List<UnityWebRequest>();
+
         internal readonly Dictionary<string, string> headers = new Dictionary<string, string>();
+        UnityWebRequestAsyncOperation operation;
+        CancellationTokenSource cancel;
+        Task<Reply> work;
+
+        sealed class Reply
+        {
+            public long code;
+            public byte[] body;
+            public string error;
+        }
 
         public UnityWebRequest() : this(null, "GET") { }
         public UnityWebRequest(string url) : this(url, "GET") { }
@@ -18,6 +38,7 @@ namespace UnityEngine.Networking
         public string method { get; set; }
         public DownloadHandler downloadHandler { get; set; }
         public UploadHandler uploadHandler { get; set; }
+        /// <summary>Seconds; 0 waits without limit.</summary>
         public int timeout { get; set; }
         public bool isNetworkError { get; internal set; }
         public bool isHttpError { get; internal set; }
@@ -29,9 +50,84 @@ namespace UnityEngine.Networking
         public void SetRequestHeader(string name, string value) => headers[name] = value;
 
         public UnityWebRequestAsyncOperation SendWebRequest()
-            => throw new NotImplementedException("UnityWebRequest.SendWebRequest is not written in the engine stand-in yet");
+        {
+            if (operation != null) throw new InvalidOperationException("UnityWebRequest has already been sent; a request cannot be sent twice");
+            operation = new UnityWebRequestAsyncOperation { webRequest = this };
+            cancel = new CancellationTokenSource();
+            if (timeout > 0) cancel.CancelAfter(TimeSpan.FromSeconds(timeout));
+            string u = url, m = string.IsNullOrEmpty(method) ? "GET" : method.ToUpperInvariant();
+            byte[] upload = uploadHandler?.data;
+            var hs = new Dictionary<string, string>(headers);
+            var token = cancel.Token;
+            work = Task.Run(() => Fetch(u, m, upload, hs, token));
+            pending.Add(this);
+            EngineLoop.onFrame -= Pump;
+            EngineLoop.onFrame += Pump;
+            return operation;
+        }
 
-        public void Dispose() { }
+        static async Task<Reply> Fetch(string url, string method, byte[] upload, Dictionary<string, string> headers, CancellationToken token)
+        {
+            try
+            {
+                if (url != null && url.StartsWith("file://", StringComparison.OrdinalIgnoreCase))
+                    return new Reply { body = await File.ReadAllBytesAsync(Uri.UnescapeDataString(url.Substring(7)), token) };
+                using var message = new HttpRequestMessage(new HttpMethod(method), url);
+                if (upload != null) message.Content = new ByteArrayContent(upload);
+                foreach (var h in headers)
+                    if (!message.Headers.TryAddWithoutValidation(h.Key, h.Value)) message.Content?.Headers.TryAddWithoutValidation(h.Key, h.Value);
+                using var response = await client.SendAsync(message, token);
+                var reply = new Reply { code = (long)response.StatusCode, body = await response.Content.ReadAsByteArrayAsync(token) };
+                if (reply.code >= 400) reply.error = $"HTTP/1.1 {reply.code} {response.ReasonPhrase}";
+                return reply;
+            }
+            catch (OperationCanceledException) when (token.IsCancellationRequested)
+            {
+                return new Reply { error = "Request timeout" };
+            }
+            catch (Exception e)
+            {
+                return new Reply { error = e.Message };
+            }
+        }
+
+        /// <summary>Each frame: the requests whose work has ended complete here, on the main thread.</summary>
+        static void Pump(float deltaTime)
+        {
+            for (int i = 0; i < pending.Count; i++)
+            {
+                var r = pending[i];
+                if (!r.work.IsCompleted) continue;
+                pending.RemoveAt(i--);
+                r.Complete(r.work.Result);
+            }
+            if (pending.Count == 0) EngineLoop.onFrame -= Pump;
+        }
+
+        /// <summary>No reply is a network error; a status of 400 or more an HTTP error. Bytes that the
+        /// handler cannot make into its asset are reported as a network error too.</summary>
+        void Complete(Reply reply)
+        {
+            responseCode = reply.code;
+            downloadedBytes = (ulong)(reply.body?.Length ?? 0);
+            isHttpError = reply.code >= 400;
+            isNetworkError = reply.body == null;
+            error = reply.error;
+            if (reply.body != null && downloadHandler != null)
+            {
+                downloadHandler.data = reply.body;
+                string failed = isHttpError ? null : downloadHandler.Decode(url);
+                if (failed != null) { isNetworkError = true; error = failed; }
+            }
+            isDone = true;
+            operation.done = true;
+        }
+
+        /// <summary>A request still running is aborted.</summary>
+        public void Dispose()
+        {
+            if (!isDone) cancel?.Cancel();
+        }
     }
 
     public class UnityWebRequestAsyncOperation : AsyncOperation
@@ -43,28 +139,73 @@ namespace UnityEngine.Networking
     {
         public virtual byte[] data { get; internal set; }
         public virtual string text => data == null ? null : Encoding.UTF8.GetString(data);
+        /// <summary>Makes the downloaded bytes into the handler's asset; an error text when it cannot.</summary>
+        internal virtual string Decode(string url) => null;
         public void Dispose() { }
+
+        internal static string NameFromUrl(string url) => Path.GetFileNameWithoutExtension((url ?? "").Split('?')[0]);
     }
 
     public class DownloadHandlerBuffer : DownloadHandler { }
 
+    /// <summary>The image (PNG, JPG, ...) is decoded with StbImageSharp into a texture of its size;
+    /// rows go bottom up, as Unity's textures hold them.</summary>
     public class DownloadHandlerTexture : DownloadHandler
     {
         public DownloadHandlerTexture() { }
         public DownloadHandlerTexture(bool readable) { }
         public Texture2D texture { get; internal set; }
+
+        internal override string Decode(string url)
+        {
+            ImageResult image;
+            try { image = ImageResult.FromMemory(data, ColorComponents.RedGreenBlueAlpha); }
+            catch (Exception) { return "Failed to decode texture: the data is not an image"; }
+            int w = image.Width, h = image.Height;
+            var pixels = new Color32[w * h];
+            byte[] d = image.Data;
+            for (int y = 0; y < h; y++)
+                for (int x = 0; x < w; x++)
+                {
+                    int s = ((h - 1 - y) * w + x) * 4;
+                    pixels[y * w + x] = new Color32(d[s], d[s + 1], d[s + 2], d[s + 3]);
+                }
+            var tex = new Texture2D(w, h);
+            tex.SetPixels32(pixels);
+            tex.Apply();
+            texture = tex;
+            return null;
+        }
     }
 
     public class DownloadHandlerAudioClip : DownloadHandler
     {
-        public DownloadHandlerAudioClip(string url, AudioType audioType) { }
+        readonly AudioType audioType;
+        public DownloadHandlerAudioClip(string url, AudioType audioType) { this.audioType = audioType; }
         public AudioClip audioClip { get; internal set; }
+
+        internal override string Decode(string url)
+        {
+            audioClip = AudioClip.FromBytes(NameFromUrl(url), data, audioType);
+            return audioClip == null ? "Failed to decode audio clip: the data is not " + audioType + " audio" : null;
+        }
     }
 
+    /// <summary>The downloaded bundle (a zip file) is kept in a temporary file and opened from there.</summary>
     public class DownloadHandlerAssetBundle : DownloadHandler
     {
         public DownloadHandlerAssetBundle(string url, uint crc) { }
         public AssetBundle assetBundle { get; internal set; }
+
+        internal override string Decode(string url)
+        {
+            string path = Path.Combine(Path.GetTempPath(), "bundle-" + Guid.NewGuid().ToString("N"));
+            File.WriteAllBytes(path, data);
+            assetBundle = AssetBundle.LoadFromFile(path);
+            if (assetBundle == null) return "Failed to decode asset bundle";
+            assetBundle.name = Path.GetFileName((url ?? "").Split('?')[0]).ToLowerInvariant();
+            return null;
+        }
     }
 
     public class UploadHandler : IDisposable

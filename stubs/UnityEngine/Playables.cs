@@ -37,9 +37,13 @@ namespace UnityEngine.Timeline
 
         public override IEnumerable<PlayableBinding> outputs => tracks.Select(t => new PlayableBinding { sourceObject = t });
 
-        public T CreateTrack<T>(TrackAsset parent, string name) where T : TrackAsset, new()
+        public T CreateTrack<T>(TrackAsset parent, string name) where T : TrackAsset, new() => (T)CreateTrack(typeof(T), parent, name);
+
+        /// <summary>The form a Lua script can call (no generic methods there).</summary>
+        public TrackAsset CreateTrack(Type type, TrackAsset parent, string name)
         {
-            var track = new T { name = name };
+            var track = (TrackAsset)Activator.CreateInstance(type);
+            track.name = name;
             tracks.Add(track);
             return track;
         }

@@ -16,12 +16,14 @@ namespace UnityEngine
     public class Texture2D : Texture
     {
         Color32[] pixels;
+        TextureFormat format;
 
         public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
         public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain)
         {
             this.width = width;
             this.height = height;
+            format = textureFormat;
             pixels = new Color32[width * height];
         }
 
@@ -52,7 +54,25 @@ namespace UnityEngine
             return true;
         }
 
-        public byte[] EncodeToPNG() => throw new NotImplementedException("Texture2D.EncodeToPNG is not written in the engine stand-in yet");
+        /// <summary>PNG through StbImageWriteSharp: RGB for RGB24, else RGBA. Row 0 of the pixels is the
+        /// bottom row, the last row of the file.</summary>
+        public byte[] EncodeToPNG()
+        {
+            int n = format == TextureFormat.RGB24 ? 3 : 4;
+            var data = new byte[width * height * n];
+            for (int y = 0; y < height; y++)
+                for (int x = 0; x < width; x++)
+                {
+                    Color32 c = pixels[y * width + x];
+                    int i = ((height - 1 - y) * width + x) * n;
+                    data[i] = c.r; data[i + 1] = c.g; data[i + 2] = c.b;
+                    if (n == 4) data[i + 3] = c.a;
+                }
+            using var stream = new System.IO.MemoryStream();
+            new StbImageWriteSharp.ImageWriter().WritePng(data, width, height,
+                n == 3 ? StbImageWriteSharp.ColorComponents.RedGreenBlue : StbImageWriteSharp.ColorComponents.RedGreenBlueAlpha, stream);
+            return stream.ToArray();
+        }
     }
 
     public class RenderTexture : Texture

@@ -167,43 +167,6 @@ namespace XLua
         public LuaTable(int reference, LuaEnv luaenv) : base(reference, luaenv)
         {
         }
-
-        public TValue Get<TValue>(string key)
-        {
-            return Get<string, TValue>(key);
-        }
-
-        /// <summary>table[key], metamethods included, converted to TValue.</summary>
-        public TValue Get<TKey, TValue>(TKey key)
-        {
-            IntPtr L = luaEnv.L;
-            int oldTop = LuaAPI.lua_gettop(L);
-            LuaAPI.lua_getref(L, luaEnv.translator.helperGet);
-            Push(L);
-            luaEnv.translator.PushAny(L, key);
-            if (LuaAPI.lua_pcall(L, 2, 1, 0) != 0)
-            {
-                luaEnv.ThrowExceptionFromError(oldTop);
-            }
-            object v = luaEnv.translator.GetObject(L, -1, typeof(TValue));
-            LuaAPI.lua_settop(L, oldTop);
-            return v == null ? default(TValue) : (TValue)v;
-        }
-
-        public void Set<TKey, TValue>(TKey key, TValue value)
-        {
-            IntPtr L = luaEnv.L;
-            int oldTop = LuaAPI.lua_gettop(L);
-            LuaAPI.lua_getref(L, luaEnv.translator.helperSet);
-            Push(L);
-            luaEnv.translator.PushAny(L, key);
-            luaEnv.translator.PushAny(L, value);
-            if (LuaAPI.lua_pcall(L, 3, 0, 0) != 0)
-            {
-                luaEnv.ThrowExceptionFromError(oldTop);
-            }
-            LuaAPI.lua_settop(L, oldTop);
-        }
     }
 
     public class LuaEnv : IDisposable
@@ -228,15 +191,6 @@ namespace XLua
             errorFuncRef = translator.helperError;
         }
 
-        public LuaTable Global
-        {
-            get
-            {
-                LuaAPI.lua_rawgeti(L, LuaAPI.LUA_REGISTRYINDEX, 2); // LUA_RIDX_GLOBALS
-                return new LuaTable(LuaAPI.luaL_ref(L, LuaAPI.LUA_REGISTRYINDEX), this);
-            }
-        }
-
         public void AddLoader(CustomLoader loader)
         {
             customLoaders.Add(loader);
@@ -251,25 +205,12 @@ namespace XLua
             LuaAPI.lua_pcall(L, 2, 0, 0);
         }
 
-        public object[] DoString(string chunk, string chunkName = "chunk", LuaTable env = null)
-        {
-            return DoString(Encoding.UTF8.GetBytes(chunk), chunkName, env);
-        }
-
-        public object[] DoString(byte[] chunk, string chunkName = "chunk", LuaTable env = null)
+        public object[] DoString(string chunk, string chunkName = "chunk")
         {
             int oldTop = LuaAPI.lua_gettop(L);
             int errFunc = LuaAPI.load_error_func(L, errorFuncRef);
-            if (LuaAPI.luaL_loadbuffer(L, chunk, chunkName) == 0)
+            if (LuaAPI.luaL_loadbuffer(L, Encoding.UTF8.GetBytes(chunk), chunkName) == 0)
             {
-                if (env != null)
-                {
-                    env.Push(L);
-                    if (LuaAPI.lua_setupvalue(L, -2, 1) == IntPtr.Zero)
-                    {
-                        LuaAPI.lua_pop(L, 1);
-                    }
-                }
                 if (LuaAPI.lua_pcall(L, 0, LuaAPI.LUA_MULTRET, errFunc) == 0)
                 {
                     object[] results = translator.PopResults(L, errFunc + 1, null);
@@ -303,12 +244,6 @@ namespace XLua
                     LuaAPI.luaL_unref(L, LuaAPI.LUA_REGISTRYINDEX, releasedRefs.Dequeue());
                 }
             }
-        }
-
-        public void GC()
-        {
-            Tick();
-            LuaAPI.lua_gc(L, 2, 0); // LUA_GCCOLLECT
         }
 
         internal void ReleaseReference(int reference, bool onMainThread)

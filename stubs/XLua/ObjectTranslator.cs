@@ -67,7 +67,7 @@ namespace XLua
         static readonly unsafe IntPtr dispatchPtr = (IntPtr)(delegate* unmanaged[Cdecl]<IntPtr, int>)&Dispatch;
 
         internal readonly LuaEnv luaEnv;
-        internal int helperWrap, helperObjMeta, helperClsMeta, helperGet, helperSet, helperPreload, helperError;
+        internal int helperWrap, helperObjMeta, helperClsMeta, helperGet, helperPreload, helperError;
         int udCache;
 
         readonly List<object> objects = new List<object>();
@@ -138,7 +138,6 @@ function H.clsmeta(cls, mt, getters, setters, getfb, setfb)
   setmetatable(cls, mt)
 end
 function H.get(t, k) return t[k] end
-function H.set(t, k, v) t[k] = v end
 function H.preload(name, f) package.preload[name] = f end
 function H.err(m)
   if type(m) ~= 'string' then m = tostring(m) end
@@ -183,7 +182,6 @@ return H
             helperObjMeta = FieldRef(L, "objmeta");
             helperClsMeta = FieldRef(L, "clsmeta");
             helperGet = FieldRef(L, "get");
-            helperSet = FieldRef(L, "set");
             helperPreload = FieldRef(L, "preload");
             helperError = FieldRef(L, "err");
             udCache = FieldRef(L, "udcache");
@@ -500,6 +498,21 @@ return H
             return false;
         }
 
+        /// <summary>Whether the integer is in the range of the integral type t.</summary>
+        static bool Fits(long v, Type t)
+        {
+            switch (Type.GetTypeCode(t))
+            {
+                case TypeCode.SByte: return v >= sbyte.MinValue && v <= sbyte.MaxValue;
+                case TypeCode.Byte: return v >= 0 && v <= byte.MaxValue;
+                case TypeCode.Int16: return v >= short.MinValue && v <= short.MaxValue;
+                case TypeCode.UInt16: return v >= 0 && v <= ushort.MaxValue;
+                case TypeCode.Int32: return v >= int.MinValue && v <= int.MaxValue;
+                case TypeCode.UInt32: return v >= 0 && v <= uint.MaxValue;
+            }
+            return true;
+        }
+
         static bool IsDelegateType(Type t)
         {
             return typeof(Delegate).IsAssignableFrom(t) && t != typeof(Delegate) && t != typeof(MulticastDelegate);
@@ -526,9 +539,10 @@ return H
             {
                 case LuaTypes.LUA_TNUMBER:
                     bool isInt = LuaAPI.lua_isinteger(L, idx) != 0;
-                    if (IsIntegral(u)) return isInt ? 3 : 1;
-                    if (u == typeof(float) || u == typeof(double) || u == typeof(decimal)) return isInt ? 2 : 3;
-                    if (u.IsEnum) return 2;
+                    if (IsIntegral(u)) return !isInt ? 1 : !Fits(LuaAPI.lua_toint64(L, idx), u) ? 0 : u == typeof(int) || u == typeof(long) ? 3 : 2;
+                    if (u == typeof(double)) return isInt ? 2 : 3;
+                    if (u == typeof(float) || u == typeof(decimal)) return 2;
+                    if (u.IsEnum) return isInt ? 2 : 1;
                     return u == typeof(string) ? 1 : 0;
                 case LuaTypes.LUA_TSTRING:
                     if (u == typeof(string)) return 3;
