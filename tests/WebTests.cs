@@ -144,6 +144,7 @@ c:AddComponent(typeof(CS.UnityEngine.UI.Image))
 c:load_sprite(base .. 'img.png', nil, function() print('cancelled one called') end)
 c:cancel_load_sprite()
 c:after(0.3, function() print('waited') end)", "waited");
+        app.StepUntil(() => app.Log.Exists(l => l.StartsWith("missing")));
         Assert.Contains($"missing\tfalse\tnil\t{Base}missing.png\tHTTP/1.1 404 Not Found", app.Log);
         Assert.Contains("bare\tfalse\tnil\t物体没有image或者spriterender", app.Log);
         Assert.DoesNotContain("cancelled one called", app.Log);

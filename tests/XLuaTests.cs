@@ -26,6 +26,8 @@ local loader = W(W.WebResourceType.Texture, 'file:///a.png')
 loader.url = 'file:///b.png'
 loader.resourceType = W.WebResourceType.Audio
 loader.audioType = CS.UnityEngine.AudioType.WAV
+loader.luaCallback = function(ok, obj, url) print('callback', ok, url) end
+loader.luaCallback(true, nil, loader.url)
 print('loader', loader.url, tostring(loader.resourceType), tostring(loader.audioType), select(2, pcall(W, 1)))
 
 local A = CS.GameObjectAudioPlayer
@@ -48,6 +50,7 @@ handle:CacheUser('u1')
 print('others', handle:UserCount(), CS.WebResourceManager.sharedInstance ~= nil, tostring(CS.DataPrivacyOptInFlow()))");
         app.Start();
         Assert.Contains("Text,Busy,ConstraintUnique,Create,Y,Playing,Stretch,Soft,Stalled,UserExited,Paused", app.Log);
+        Assert.Contains("callback\ttrue\tfile:///b.png", app.Log);
         Assert.Contains("loader\tfile:///b.png\tAudio\tWAV\tinvalid arguments to WebResourceLoader constructor!", app.Log);
         Assert.Contains("audio\ttrue\t101\t0\tfalse\tinvalid arguments to GameObjectAudioPlayer.auto_destroy!", app.Log);
         Assert.Contains("video\ttrue\ttrue\ttrue", app.Log);

@@ -157,7 +157,7 @@ public class JSONObject
                 {
                     if (k > 0) sb.Append(',');
                     sb.Append(JsonSerializer.Serialize(keys[k])).Append(':');
-                    Print(sb, list[k]);
+                    list[k].Print(sb);
                 }
                 sb.Append('}');
                 break;
@@ -166,7 +166,7 @@ public class JSONObject
                 for (int k = 0; k < list.Count; k++)
                 {
                     if (k > 0) sb.Append(',');
-                    Print(sb, list[k]);
+                    list[k].Print(sb);
                 }
                 sb.Append(']');
                 break;
@@ -174,10 +174,5 @@ public class JSONObject
                 sb.Append("null");
                 break;
         }
-    }
-
-    static void Print(StringBuilder sb, JSONObject value)
-    {
-        if (value == null) sb.Append("null"); else value.Print(sb);
     }
 }

@@ -18,7 +18,6 @@ namespace UnityEngine
     {
         readonly List<AnimationState> states = new List<AnimationState>();
 
-        public AnimationState this[string name] => states.Find(s => s.name == name);
         public bool isPlaying => states.Exists(s => s.enabled);
 
         /// <summary>Stand-in addition: adds a state of that name (the clip itself is not modelled).</summary>
@@ -31,13 +30,12 @@ namespace UnityEngine
 
         public bool Play(string name)
         {
-            var s = this[name];
+            var s = states.Find(x => x.name == name);
             if (s == null) return false;
             foreach (var o in states) o.enabled = o == s;
             return true;
         }
 
-        public void Stop() { foreach (var s in states) s.enabled = false; }
         public IEnumerator GetEnumerator() => states.GetEnumerator();
     }
 }

@@ -3,12 +3,9 @@ using System;
 
 namespace UnityEngine
 {
-    public enum RuntimePlatform
-    {
-        OSXEditor, OSXPlayer, WindowsPlayer, WindowsEditor, IPhonePlayer, Android, LinuxPlayer, LinuxEditor
-    }
+    public enum RuntimePlatform { WindowsEditor, IPhonePlayer, Android, LinuxPlayer }
 
-    public enum LogType { Error, Assert, Warning, Log, Exception }
+    public enum LogType { Error, Warning, Log, Exception }
 
     public static class Application
     {
@@ -42,7 +39,7 @@ namespace UnityEngine
         public bool logEnabled { get; set; } = true;
     }
 
-    /// <summary>Each log is one line on standard output (warnings, errors and exceptions marked).</summary>
+    /// <summary>Each log is one line on standard output (errors and exceptions marked).</summary>
     public static class Debug
     {
         public static Logger unityLogger { get; } = new Logger();
@@ -57,7 +54,6 @@ namespace UnityEngine
         static string Text(object message) => message == null ? "Null" : message.ToString();
 
         public static void Log(object message) => Write("", Text(message), "", LogType.Log);
-        public static void LogFormat(string format, params object[] args) => Write("", string.Format(format, args), "", LogType.Log);
         public static void LogWarning(object message) => Write("Warning: ", Text(message), "", LogType.Warning);
         public static void LogError(object message) => Write("Error: ", Text(message), "", LogType.Error);
         public static void LogException(Exception exception)

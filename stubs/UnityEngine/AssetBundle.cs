@@ -10,10 +10,8 @@ namespace UnityEngine
     public class TextAsset : Object
     {
         readonly byte[] content;
-        public TextAsset() : this("") { }
         public TextAsset(string text) { content = Encoding.UTF8.GetBytes(text ?? ""); }
-        /// <summary>Stand-in addition: an asset holding these bytes.</summary>
-        public TextAsset(byte[] bytes) { content = bytes ?? new byte[0]; }
+        internal TextAsset(byte[] bytes) { content = bytes; }
 
         public string text => Encoding.UTF8.GetString(content);
         public byte[] bytes => content;

@@ -6,7 +6,7 @@ using System.Text;
 
 namespace UnityEngine
 {
-    public enum AudioType { UNKNOWN, MPEG, WAV }
+    public enum AudioType { MPEG, WAV }
 
     public class AudioClip : Object
     {
@@ -17,7 +17,7 @@ namespace UnityEngine
         public static AudioClip FromBytes(string name, byte[] data, AudioType type)
         {
             if (data == null || data.Length == 0) return null;
-            double seconds = type == AudioType.WAV ? WavSeconds(data) : type == AudioType.MPEG ? Mp3Seconds(data) : 0;
+            double seconds = type == AudioType.WAV ? WavSeconds(data) : Mp3Seconds(data);
             if (!(seconds > 0)) return null;
             return new AudioClip { objectName = name ?? "", length = (float)seconds };
         }

@@ -2,7 +2,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.Reflection;
 
 namespace UnityEngine
@@ -21,15 +20,12 @@ namespace UnityEngine
         static readonly List<Object> pendingDestroy = new List<Object>();
         static readonly Dictionary<(Type, string), MethodInfo[]> methodCache = new Dictionary<(Type, string), MethodInfo[]>();
 
-        public static int mainThreadId { get; private set; }
-
         /// <summary>Raised each frame after Update with the frame's deltaTime; devices hook here.
         /// Reset clears it, so devices subscribe when they start working.</summary>
         public static event Action<float> onFrame;
 
         public static void Step(float deltaTime)
         {
-            if (mainThreadId == 0) mainThreadId = Environment.CurrentManagedThreadId;
             Time.Advance(deltaTime);
             var list = behaviours.ToArray();
             foreach (var b in list) if (Live(b) && !b.started) { b.started = true; Message(b, "Start"); }
@@ -51,7 +47,6 @@ namespace UnityEngine
         /// <summary>Drops every object, coroutine and event handler and resets the engine's static state.</summary>
         public static void Reset()
         {
-            mainThreadId = Environment.CurrentManagedThreadId;
             foreach (var go in objects)
             {
                 go.destroyed = true;
@@ -89,7 +84,7 @@ namespace UnityEngine
 
         static void Broadcast(string message, object arg)
         {
-            foreach (var b in behaviours.ToArray()) if (Live(b)) Message(b, message, arg, arg != null);
+            foreach (var b in behaviours.ToArray()) if (Live(b)) Message(b, message, arg);
         }
 
         static bool Live(Behaviour b) => !b.destroyed && b.enabledState;
@@ -97,7 +92,7 @@ namespace UnityEngine
         // ---- messages ----
 
         /// <summary>Calls the named method of the behaviour, public or private, declared on its type or a base.</summary>
-        internal static bool Message(MonoBehaviour b, string name, object arg = null, bool hasArg = false)
+        internal static bool Message(MonoBehaviour b, string name, object arg = null)
         {
             var key = (b.GetType(), name);
             if (!methodCache.TryGetValue(key, out var found))
@@ -109,16 +104,11 @@ namespace UnityEngine
                             ms.Add(m);
                 methodCache[key] = found = ms.ToArray();
             }
-            if (found.Length == 0) return false;
-            MethodInfo pick = null;
-            if (hasArg && arg != null) pick = Array.Find(found, m => m.GetParameters().Length == 1 && m.GetParameters()[0].ParameterType.IsInstanceOfType(arg));
+            MethodInfo pick = arg == null ? null
+                : Array.Find(found, m => m.GetParameters().Length == 1 && m.GetParameters()[0].ParameterType.IsInstanceOfType(arg));
             pick ??= Array.Find(found, m => m.GetParameters().Length == 0);
-            if (pick == null && arg == null) pick = found[0];
             if (pick == null) return false;
-            var pars = pick.GetParameters();
-            object[] args = pars.Length == 0 ? null
-                : new[] { arg ?? (pars[0].ParameterType.IsValueType ? Activator.CreateInstance(pars[0].ParameterType) : null) };
-            Call(b, pick, args);
+            Call(b, pick, pick.GetParameters().Length == 0 ? null : new[] { arg });
             return true;
         }
 
@@ -246,35 +236,24 @@ namespace UnityEngine
         }
     }
 
-    public class YieldInstruction { }
-
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal readonly float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
 
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
+    public sealed class WaitForEndOfFrame { }
 
-    /// <summary>A coroutine waiting on an operation resumes on the first frame that finds isDone.</summary>
-    public class AsyncOperation : YieldInstruction
+    /// <summary>A coroutine waiting on an operation resumes on the first frame that finds it done.</summary>
+    public class AsyncOperation
     {
         internal bool done;
-        public virtual bool isDone => done;
     }
 
-    public abstract class CustomYieldInstruction : IEnumerator
-    {
-        public abstract bool keepWaiting { get; }
-        public object Current => null;
-        public bool MoveNext() => keepWaiting;
-        public void Reset() { }
-    }
-
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         internal readonly MonoBehaviour owner;
-        readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
+        readonly IEnumerator routine;
         object waitFor;
         int waitFrame;
         double waitUntil;
@@ -283,7 +262,7 @@ namespace UnityEngine
         internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
             this.owner = owner;
-            stack.Push(routine);
+            this.routine = routine;
         }
 
         internal bool Ready(bool endOfFrame)
@@ -294,53 +273,38 @@ namespace UnityEngine
             switch (waitFor)
             {
                 case WaitForSeconds _: return Time.timeD + 1e-5 >= waitUntil; // float frame times are not exact
-                case AsyncOperation op: return op.isDone;
-                case CustomYieldInstruction cy: return !cy.keepWaiting;
-                case Coroutine co: return co.done;
+                case AsyncOperation op: return op.done;
                 default: return true;
             }
         }
 
-        /// <summary>Runs the routine to its next yield; a yielded IEnumerator runs nested, in place.</summary>
+        /// <summary>Runs the routine to its next yield.</summary>
         internal void Advance()
         {
-            while (!done)
-            {
-                if (stack.Count == 0) { done = true; return; }
-                var top = stack.Peek();
-                bool more;
-                try { more = top.MoveNext(); }
-                catch (Exception e) { Debug.LogException(e); done = true; return; }
-                if (!more) { stack.Pop(); continue; }
-                object y = top.Current;
-                if (y is IEnumerator nested && !(y is CustomYieldInstruction)) { stack.Push(nested); continue; }
-                waitFor = y;
-                waitFrame = Time.frameCount;
-                if (y is WaitForSeconds w) waitUntil = Time.timeD + w.seconds;
-                return;
-            }
+            bool more;
+            try { more = routine.MoveNext(); }
+            catch (Exception e) { Debug.LogException(e); done = true; return; }
+            if (!more) { done = true; return; }
+            waitFor = routine.Current;
+            waitFrame = Time.frameCount;
+            if (waitFor is WaitForSeconds w) waitUntil = Time.timeD + w.seconds;
         }
     }
 
     public static class Time
     {
-        static readonly Stopwatch clock = Stopwatch.StartNew();
-        internal static double timeD, unscaledTimeD;
+        internal static double timeD;
 
         public static float deltaTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float timeScale { get; set; } = 1f;
-        public static float time => (float)timeD;
-        public static float unscaledTime => (float)unscaledTimeD;
-        public static float realtimeSinceStartup => (float)clock.Elapsed.TotalSeconds;
         public static int frameCount { get; private set; }
 
         internal static void Advance(float dt)
         {
             unscaledDeltaTime = dt;
             deltaTime = dt * timeScale;
-            unscaledTimeD += dt;
             timeD += deltaTime;
             frameCount++;
         }
@@ -348,7 +312,7 @@ namespace UnityEngine
         internal static void ResetState()
         {
             deltaTime = unscaledDeltaTime = 0;
-            timeD = unscaledTimeD = 0;
+            timeD = 0;
             frameCount = 0;
             fixedDeltaTime = 0.02f;
             timeScale = 1f;

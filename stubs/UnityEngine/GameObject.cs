@@ -5,19 +5,13 @@ using System.Runtime.CompilerServices;
 
 namespace UnityEngine
 {
-    public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-
     public sealed class GameObject : Object
     {
         internal readonly List<Component> components = new List<Component>();
         internal bool activeSelfFlag = true;
 
         public Transform transform { get; internal set; }
-        public GameObject gameObject => this;
         public string tag { get; set; } = "Untagged";
-
-        public GameObject() : this("New Game Object") { }
-        public GameObject(string name) : this(name, Type.EmptyTypes) { }
 
         /// <summary>Naming typeof(RectTransform) among the components gives a UI object.</summary>
         public GameObject(string name, params Type[] components)
@@ -32,7 +26,6 @@ namespace UnityEngine
                 if (!typeof(Transform).IsAssignableFrom(t)) AddComponent(t);
         }
 
-        public bool activeSelf => activeSelfFlag;
         public bool activeInHierarchy => activeSelfFlag && (transform.parentTransform == null || transform.parentTransform.gameObject.activeInHierarchy);
 
         public void SetActive(bool value)
@@ -56,8 +49,7 @@ namespace UnityEngine
                 return transform;
             }
             foreach (RequireComponent req in componentType.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (var t in req.types)
-                    if (GetComponent(t) == null) AddComponent(t);
+                if (GetComponent(req.type) == null) AddComponent(req.type);
             var c = AddComponentRaw(componentType);
             if (activeInHierarchy) EngineLoop.Activate(c);
             return c;
@@ -99,15 +91,14 @@ namespace UnityEngine
             return component != null;
         }
 
-        /// <summary>Finds an active object by name, or by a path "A/B" (a leading "/" means from a root object).</summary>
+        /// <summary>Finds an active object by name, or by a path "A/B".</summary>
         public static GameObject Find(string name)
         {
             if (string.IsNullOrEmpty(name)) return null;
-            bool rooted = name.StartsWith("/");
-            string[] parts = name.Trim('/').Split('/');
+            string[] parts = name.Split('/');
             foreach (var go in EngineLoop.objects)
             {
-                if (go.destroyed || go.objectName != parts[parts.Length - 1] || !go.activeInHierarchy) continue;
+                if (go.objectName != parts[parts.Length - 1] || !go.activeInHierarchy) continue;
                 Transform t = go.transform;
                 bool ok = true;
                 for (int i = parts.Length - 2; i >= 0 && ok; i--)
@@ -115,20 +106,20 @@ namespace UnityEngine
                     t = t.parentTransform;
                     ok = t != null && t.gameObject.objectName == parts[i];
                 }
-                if (ok && (!rooted || t.parentTransform == null)) return go;
+                if (ok) return go;
             }
             return null;
         }
 
         /// <summary>Calls the method of that name (public or not) on every MonoBehaviour of this object.</summary>
-        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+        public void SendMessage(string methodName, object value = null)
         {
             bool received = false;
             if (activeInHierarchy)
                 foreach (var c in components.ToArray())
                     if (c is MonoBehaviour mb && !mb.destroyed)
-                        received |= EngineLoop.Message(mb, methodName, value, true);
-            if (!received && options == SendMessageOptions.RequireReceiver)
+                        received |= EngineLoop.Message(mb, methodName, value);
+            if (!received)
                 Debug.LogError($"SendMessage {methodName} has no receiver!");
         }
     }

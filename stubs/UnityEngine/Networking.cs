@@ -29,7 +29,6 @@ namespace UnityEngine.Networking
             public string error;
         }
 
-        public UnityWebRequest() : this(null, "GET") { }
         public UnityWebRequest(string url) : this(url, "GET") { }
         public UnityWebRequest(string url, string method) { this.url = url; this.method = method; }
         public static UnityWebRequest Get(string uri) => new UnityWebRequest(uri, "GET");
@@ -52,10 +51,10 @@ namespace UnityEngine.Networking
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
             if (operation != null) throw new InvalidOperationException("UnityWebRequest has already been sent; a request cannot be sent twice");
-            operation = new UnityWebRequestAsyncOperation { webRequest = this };
+            operation = new UnityWebRequestAsyncOperation();
             cancel = new CancellationTokenSource();
             if (timeout > 0) cancel.CancelAfter(TimeSpan.FromSeconds(timeout));
-            string u = url, m = string.IsNullOrEmpty(method) ? "GET" : method.ToUpperInvariant();
+            string u = url, m = method;
             byte[] upload = uploadHandler?.data;
             var hs = new Dictionary<string, string>(headers);
             var token = cancel.Token;
@@ -130,18 +129,14 @@ namespace UnityEngine.Networking
         }
     }
 
-    public class UnityWebRequestAsyncOperation : AsyncOperation
-    {
-        public UnityWebRequest webRequest { get; internal set; }
-    }
+    public class UnityWebRequestAsyncOperation : AsyncOperation { }
 
-    public class DownloadHandler : IDisposable
+    public class DownloadHandler
     {
-        public virtual byte[] data { get; internal set; }
-        public virtual string text => data == null ? null : Encoding.UTF8.GetString(data);
+        public byte[] data { get; internal set; }
+        public string text => data == null ? null : Encoding.UTF8.GetString(data);
         /// <summary>Makes the downloaded bytes into the handler's asset; an error text when it cannot.</summary>
         internal virtual string Decode(string url) => null;
-        public void Dispose() { }
 
         internal static string NameFromUrl(string url) => Path.GetFileNameWithoutExtension((url ?? "").Split('?')[0]);
     }
@@ -208,10 +203,9 @@ namespace UnityEngine.Networking
         }
     }
 
-    public class UploadHandler : IDisposable
+    public class UploadHandler
     {
         public byte[] data { get; internal set; }
-        public void Dispose() { }
     }
 
     public class UploadHandlerRaw : UploadHandler

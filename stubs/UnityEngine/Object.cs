@@ -40,7 +40,6 @@ namespace UnityEngine
             return ReferenceEquals(a, b);
         }
         public static bool operator !=(Object a, Object b) => !(a == b);
-        public static implicit operator bool(Object exists) => Alive(exists);
 
         /// <summary>Destroyed at the end of the current frame (EngineLoop.Step).</summary>
         public static void Destroy(Object obj) => EngineLoop.QueueDestroy(obj);
@@ -48,22 +47,13 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original) where T : Object => (T)Instantiate((Object)original);
         public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Instantiate((Object)original, parent);
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
-            => (T)Clone(original, parent, worldPositionStays);
-        public static Object Instantiate(Object original) => Clone(original, null, true);
-        public static Object Instantiate(Object original, Transform parent) => Clone(original, parent, false);
+        public static Object Instantiate(Object original) => Instantiate(original, null);
 
-        static Object Clone(Object original, Transform parent, bool worldPositionStays)
+        /// <summary>Under a parent the copy keeps its local values; without one it takes the original's world position and rotation.</summary>
+        public static Object Instantiate(Object original, Transform parent)
         {
             if (!Alive(original)) throw new ArgumentException("The Object you want to instantiate is null.");
-            GameObject src = original as GameObject ?? (original as Component)?.gameObject;
-            if (src == null)
-            {
-                var copy = (Object)original.MemberwiseClone();
-                copy.instanceId = 0;
-                copy.objectName = original.objectName + "(Clone)";
-                return copy;
-            }
+            GameObject src = original as GameObject ?? ((Component)original).gameObject;
             var map = new Dictionary<Object, Object>();
             GameObject root = CopyTree(src, map);
             foreach (var pair in map)
@@ -71,11 +61,7 @@ namespace UnityEngine
                     CopyFields(c, (Component)pair.Value, map);
             root.objectName = src.objectName + "(Clone)";
             Transform rt = root.transform, st = src.transform;
-            if (parent != null)
-            {
-                rt.SetParent(parent, false);
-                if (worldPositionStays) { rt.position = st.position; rt.rotation = st.rotation; }
-            }
+            if (parent != null) rt.SetParent(parent, false);
             else
             {
                 rt.localPosition = st.position;
@@ -152,6 +138,4 @@ namespace UnityEngine
             return true;
         }
     }
-
-    public class ScriptableObject : Object { }
 }

@@ -12,7 +12,7 @@ namespace UnityEngine.Playables
         public Object sourceObject { get; set; }
     }
 
-    public class PlayableAsset : ScriptableObject
+    public class PlayableAsset : Object
     {
         public virtual IEnumerable<PlayableBinding> outputs => Array.Empty<PlayableBinding>();
     }
@@ -20,8 +20,7 @@ namespace UnityEngine.Playables
     public class PlayableDirector : Behaviour
     {
         public PlayableAsset playableAsset { get; set; }
-        public PlayState state { get; private set; }
-        public void Stop() => state = PlayState.Paused;
+        public void Stop() { }
         public void Evaluate() { }
         public void RebindPlayableGraphOutputs() { }
     }
@@ -37,9 +36,6 @@ namespace UnityEngine.Timeline
 
         public override IEnumerable<PlayableBinding> outputs => tracks.Select(t => new PlayableBinding { sourceObject = t });
 
-        public T CreateTrack<T>(TrackAsset parent, string name) where T : TrackAsset, new() => (T)CreateTrack(typeof(T), parent, name);
-
-        /// <summary>The form a Lua script can call (no generic methods there).</summary>
         public TrackAsset CreateTrack(Type type, TrackAsset parent, string name)
         {
             var track = (TrackAsset)Activator.CreateInstance(type);

@@ -48,10 +48,8 @@ namespace UnityEngine
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
 
-        public void SetParent(Transform p) => SetParent(p, true);
-
         /// <summary>With worldPositionStays the world position, rotation and scale are kept; else the local values.</summary>
-        public void SetParent(Transform p, bool worldPositionStays)
+        public void SetParent(Transform p, bool worldPositionStays = true)
         {
             if (p == parentTransform) return;
             for (var t = p; t != null; t = t.parentTransform)
@@ -73,18 +71,6 @@ namespace UnityEngine
             EngineLoop.Notify(gameObject, "OnTransformParentChanged");
             if (old != null) EngineLoop.Notify(old.gameObject, "OnTransformChildrenChanged");
             if (p != null) EngineLoop.Notify(p.gameObject, "OnTransformChildrenChanged");
-        }
-
-        /// <summary>Finds a child by name or by a path "A/B" below this transform, inactive ones too.</summary>
-        public Transform Find(string n)
-        {
-            Transform t = this;
-            foreach (var part in n.Split('/'))
-            {
-                t = t.children.Find(c => c.gameObject.objectName == part);
-                if (t == null) return null;
-            }
-            return t;
         }
 
         internal virtual void CopyLocalTo(Transform other)

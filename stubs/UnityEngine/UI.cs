@@ -6,7 +6,7 @@ namespace UnityEngine.UI
         Material mat;
         public Color color { get; set; } = Color.white;
         /// <summary>A material is made on first use when none was set.</summary>
-        public virtual Material material { get => mat ??= new Material(); set => mat = value; }
+        public Material material { get => mat ??= new Material(); set => mat = value; }
     }
 
     public class Image : Graphic
@@ -22,7 +22,7 @@ namespace UnityEngine.UI
     public class Mask : MonoBehaviour
     {
         /// <summary>The stand-in draws no stencil: the material itself is used.</summary>
-        public virtual Material GetModifiedMaterial(Material baseMaterial) => baseMaterial;
+        public Material GetModifiedMaterial(Material baseMaterial) => baseMaterial;
     }
 
     public class CanvasScaler : MonoBehaviour

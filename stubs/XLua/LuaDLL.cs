@@ -16,7 +16,6 @@ namespace XLua.LuaDLL
     {
         const string LIB = "lua54";
         public const int LUA_REGISTRYINDEX = -1001000;
-        public const int LUA_MULTRET = -1;
         /// <summary>What a managed function returns after pushing an error message.</summary>
         public const int ERROR_STATUS = -1;
 

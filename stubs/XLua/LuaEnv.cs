@@ -43,7 +43,7 @@ namespace XLua
             GC.SuppressFinalize(this);
         }
 
-        public virtual void Dispose(bool disposeManagedResources)
+        void Dispose(bool disposeManagedResources)
         {
             if (!disposed)
             {
@@ -66,88 +66,41 @@ namespace XLua
         {
         }
 
-        /// <summary>Leaves the error function and this function on the stack; returns the old top.</summary>
-        int Begin(out IntPtr L)
-        {
-            L = luaEnv.L;
-            if (disposed || L == IntPtr.Zero)
-            {
-                throw new InvalidOperationException("LuaFunction used after dispose");
-            }
-            int oldTop = LuaAPI.lua_gettop(L);
-            LuaAPI.load_error_func(L, luaEnv.errorFuncRef);
-            LuaAPI.lua_getref(L, luaReference);
-            return oldTop;
-        }
-
-        void Invoke(IntPtr L, int oldTop, int nArgs, int nResults)
-        {
-            if (LuaAPI.lua_pcall(L, nArgs, nResults, oldTop + 1) != 0)
-            {
-                luaEnv.ThrowExceptionFromError(oldTop);
-            }
-        }
-
         public void Action()
         {
-            IntPtr L;
-            int oldTop = Begin(out L);
-            Invoke(L, oldTop, 0, 0);
-            LuaAPI.lua_settop(L, oldTop);
+            InvokeForDelegate(new object[0], typeof(void));
         }
 
         public void Action<T>(T a)
         {
-            IntPtr L;
-            int oldTop = Begin(out L);
-            luaEnv.translator.PushAny(L, a);
-            Invoke(L, oldTop, 1, 0);
-            LuaAPI.lua_settop(L, oldTop);
+            InvokeForDelegate(new object[] { a }, typeof(void));
         }
 
         public void Action<T1, T2>(T1 a1, T2 a2)
         {
-            IntPtr L;
-            int oldTop = Begin(out L);
-            luaEnv.translator.PushAny(L, a1);
-            luaEnv.translator.PushAny(L, a2);
-            Invoke(L, oldTop, 2, 0);
-            LuaAPI.lua_settop(L, oldTop);
-        }
-
-        public object[] Call(params object[] args)
-        {
-            return Call(args, null);
-        }
-
-        /// <summary>Calls with the arguments; results are converted to returnTypes where given.</summary>
-        public object[] Call(object[] args, Type[] returnTypes)
-        {
-            IntPtr L;
-            int oldTop = Begin(out L);
-            int n = args == null ? 0 : args.Length;
-            LuaAPI.lua_checkstack(L, n + 2);
-            for (int i = 0; i < n; i++)
-            {
-                luaEnv.translator.PushAny(L, args[i]);
-            }
-            Invoke(L, oldTop, n, LuaAPI.LUA_MULTRET);
-            object[] results = luaEnv.translator.PopResults(L, oldTop + 2, returnTypes);
-            LuaAPI.lua_settop(L, oldTop);
-            return results;
+            InvokeForDelegate(new object[] { a1, a2 }, typeof(void));
         }
 
         /// <summary>The call behind every delegate made from a Lua function.</summary>
         public object InvokeForDelegate(object[] args, Type returnType)
         {
-            IntPtr L;
-            int oldTop = Begin(out L);
+            IntPtr L = luaEnv.L;
+            if (disposed || L == IntPtr.Zero)
+            {
+                throw new InvalidOperationException("LuaFunction used after dispose");
+            }
+            int oldTop = LuaAPI.lua_gettop(L);
+            int errFunc = LuaAPI.load_error_func(L, luaEnv.errorFuncRef);
+            Push(L);
             LuaAPI.lua_checkstack(L, args.Length + 2);
             foreach (object a in args)
             {
-                luaEnv.translator.PushAny(L, a);
+                luaEnv.translator.Push(L, a);
             }
-            Invoke(L, oldTop, args.Length, 1);
+            if (LuaAPI.lua_pcall(L, args.Length, 1, errFunc) != 0)
+            {
+                luaEnv.ThrowExceptionFromError(oldTop);
+            }
             object ret = null;
             if (returnType != typeof(void))
             {
@@ -175,7 +128,7 @@ namespace XLua
 
         public IntPtr L;
         public ObjectTranslator translator;
-        public int errorFuncRef = -1;
+        public int errorFuncRef;
 
         KeraLua.Lua state;
         readonly List<CustomLoader> customLoaders = new List<CustomLoader>();
@@ -185,7 +138,7 @@ namespace XLua
         {
             state = new KeraLua.Lua(true);
             L = state.Handle;
-            translator = new ObjectTranslator(this, L);
+            translator = new ObjectTranslator(this);
             ObjectTranslatorPool.Instance.Add(L, translator);
             translator.Init(L, new lua_CSFunction(Print), new lua_CSFunction(Searcher));
             errorFuncRef = translator.helperError;
@@ -205,21 +158,16 @@ namespace XLua
             LuaAPI.lua_pcall(L, 2, 0, 0);
         }
 
-        public object[] DoString(string chunk, string chunkName = "chunk")
+        public void DoString(string chunk, string chunkName)
         {
             int oldTop = LuaAPI.lua_gettop(L);
             int errFunc = LuaAPI.load_error_func(L, errorFuncRef);
-            if (LuaAPI.luaL_loadbuffer(L, Encoding.UTF8.GetBytes(chunk), chunkName) == 0)
+            if (LuaAPI.luaL_loadbuffer(L, Encoding.UTF8.GetBytes(chunk), chunkName) != 0
+                || LuaAPI.lua_pcall(L, 0, 0, errFunc) != 0)
             {
-                if (LuaAPI.lua_pcall(L, 0, LuaAPI.LUA_MULTRET, errFunc) == 0)
-                {
-                    object[] results = translator.PopResults(L, errFunc + 1, null);
-                    LuaAPI.lua_settop(L, oldTop);
-                    return results;
-                }
+                ThrowExceptionFromError(oldTop);
             }
-            ThrowExceptionFromError(oldTop);
-            return null;
+            LuaAPI.lua_settop(L, oldTop);
         }
 
         /// <summary>Throws the message on top of the stack as a LuaException, first setting the top to oldTop.</summary>

@@ -19,8 +19,6 @@ namespace XLua
         public static readonly ObjectTranslatorPool Instance = new ObjectTranslatorPool();
 
         readonly Dictionary<IntPtr, ObjectTranslator> translators = new Dictionary<IntPtr, ObjectTranslator>();
-        IntPtr lastL;
-        ObjectTranslator last;
 
         public void Add(IntPtr L, ObjectTranslator translator)
         {
@@ -30,22 +28,14 @@ namespace XLua
         public void Remove(IntPtr L)
         {
             translators.Remove(L);
-            lastL = IntPtr.Zero;
-            last = null;
         }
 
         /// <summary>The translator of the state that L (a main state or one of its coroutines) belongs to.</summary>
         public ObjectTranslator Find(IntPtr L)
         {
-            if (L == lastL)
-            {
-                return last;
-            }
             ObjectTranslator t;
             if (translators.TryGetValue(L, out t))
             {
-                lastL = L;
-                last = t;
                 return t;
             }
             LuaAPI.lua_rawgeti(L, LuaAPI.LUA_REGISTRYINDEX, 1); // LUA_RIDX_MAINTHREAD
@@ -62,7 +52,6 @@ namespace XLua
 
         static readonly List<lua_CSFunction> functions = new List<lua_CSFunction>();
         static readonly Stack<int> freeFunctionIds = new Stack<int>();
-        static readonly Dictionary<Delegate, int> staticFunctionIds = new Dictionary<Delegate, int>();
         static readonly IntPtr sentinel = Marshal.AllocHGlobal(8);
         static readonly unsafe IntPtr dispatchPtr = (IntPtr)(delegate* unmanaged[Cdecl]<IntPtr, int>)&Dispatch;
 
@@ -81,7 +70,7 @@ namespace XLua
         /// <summary>Filled by the generated code (src/XLua/Gen): wraps and interface bridges.</summary>
         partial void InitGenerated();
 
-        public ObjectTranslator(LuaEnv env, IntPtr L)
+        public ObjectTranslator(LuaEnv env)
         {
             luaEnv = env;
             gcFunction = Collect;
@@ -229,10 +218,6 @@ return H
         int FunctionId(lua_CSFunction f)
         {
             int id;
-            if (f.Target == null && staticFunctionIds.TryGetValue(f, out id))
-            {
-                return id;
-            }
             if (freeFunctionIds.Count > 0)
             {
                 id = freeFunctionIds.Pop();
@@ -243,14 +228,7 @@ return H
                 id = functions.Count;
                 functions.Add(f);
             }
-            if (f.Target == null)
-            {
-                staticFunctionIds[f] = id;
-            }
-            else
-            {
-                ownFunctionIds.Add(id);
-            }
+            ownFunctionIds.Add(id);
             return id;
         }
 
@@ -284,36 +262,10 @@ return H
         {
             LuaAPI.lua_getref(L, helper);
             LuaAPI.lua_insert(L, -n - 1);
-            if (LuaAPI.lua_pcall(L, n, 0, 0) != 0)
-            {
-                string msg = LuaAPI.lua_tostring(L, -1);
-                LuaAPI.lua_pop(L, 1);
-                throw new LuaException(msg);
-            }
-        }
-
-        internal object[] PopResults(IntPtr L, int first, Type[] types)
-        {
-            int n = LuaAPI.lua_gettop(L) - first + 1;
-            if (n <= 0)
-            {
-                return Array.Empty<object>();
-            }
-            var results = new object[n];
-            for (int i = 0; i < n; i++)
-            {
-                Type t = types != null && i < types.Length ? types[i] : typeof(object);
-                results[i] = GetObject(L, first + i, t);
-            }
-            return results;
+            LuaAPI.lua_pcall(L, n, 0, 0);
         }
 
         // ---- C# to Lua ----
-
-        public void PushAny(IntPtr L, object o)
-        {
-            Push(L, o);
-        }
 
         public void Push(IntPtr L, object o)
         {
@@ -329,7 +281,6 @@ return H
                 {
                     case TypeCode.String: LuaAPI.lua_pushstring(L, (string)o); return;
                     case TypeCode.Boolean: LuaAPI.lua_pushboolean(L, (bool)o); return;
-                    case TypeCode.Char: LuaAPI.lua_pushint64(L, (char)o); return;
                     case TypeCode.SByte:
                     case TypeCode.Byte:
                     case TypeCode.Int16:
@@ -352,17 +303,6 @@ return H
             if (lb != null && lb.Env == luaEnv)
             {
                 lb.Push(L);
-                return;
-            }
-            if (o is byte[])
-            {
-                LuaAPI.lua_pushbytes(L, (byte[])o);
-                return;
-            }
-            LuaFunction fromLua;
-            if (o is Delegate && delegateFunctions.TryGetValue((Delegate)o, out fromLua))
-            {
-                fromLua.Push(L);
                 return;
             }
             if (t.IsValueType && !t.IsEnum)
@@ -546,7 +486,6 @@ return H
                     return u == typeof(string) ? 1 : 0;
                 case LuaTypes.LUA_TSTRING:
                     if (u == typeof(string)) return 3;
-                    if (u == typeof(byte[])) return 2;
                     return u.IsEnum ? 1 : 0;
                 case LuaTypes.LUA_TBOOLEAN:
                     return u == typeof(bool) ? 3 : 0;
@@ -596,7 +535,6 @@ return H
                     if (u == typeof(double) || !isInt) return LuaAPI.lua_tonumber(L, idx);
                     return LuaAPI.lua_toint64(L, idx);
                 case LuaTypes.LUA_TSTRING:
-                    if (u == typeof(byte[])) return LuaAPI.lua_tobytes(L, idx);
                     if (u.IsEnum) return Enum.Parse(u, LuaAPI.lua_tostring(L, idx));
                     return LuaAPI.lua_tostring(L, idx);
                 case LuaTypes.LUA_TBOOLEAN:

@@ -21,12 +21,10 @@ namespace XLua
         {
             public Type type;
             public int methods, meta, getters, setters, cls, clsMeta, clsGetters, clsSetters;
-            internal readonly HashSet<string> missing = new HashSet<string>(), clsMissing = new HashSet<string>();
         }
 
         readonly Dictionary<Type, TypeTables> typeTables = new Dictionary<Type, TypeTables>();
         readonly Dictionary<KeyValuePair<IntPtr, Type>, WeakReference<Delegate>> delegateCache = new Dictionary<KeyValuePair<IntPtr, Type>, WeakReference<Delegate>>();
-        readonly ConditionalWeakTable<Delegate, LuaFunction> delegateFunctions = new ConditionalWeakTable<Delegate, LuaFunction>();
 
         static readonly Dictionary<string, Type> typeCache = new Dictionary<string, Type>();
         static HashSet<string> namespaces;
@@ -37,12 +35,6 @@ namespace XLua
 
         const BindingFlags InstanceFlags = BindingFlags.Public | BindingFlags.Instance;
         const BindingFlags StaticFlags = BindingFlags.Public | BindingFlags.Static | BindingFlags.FlattenHierarchy;
-
-        static readonly string[][] operators =
-        {
-            new[] { "__add", "op_Addition" }, new[] { "__sub", "op_Subtraction" },
-            new[] { "__mul", "op_Multiply" }, new[] { "__div", "op_Division" },
-        };
 
         /// <summary>The type's tables, made (and filled by its wrap, if it has one) on first use.</summary>
         public TypeTables GetTypeInfo(IntPtr L, Type type)
@@ -70,14 +62,6 @@ namespace XLua
             if (type.IsValueType && !type.IsEnum)
             {
                 SetField(L, "__eq", equalsFunction, true);
-            }
-            foreach (string[] op in operators)
-            {
-                MethodBase[] ms = type.GetMember(op[1], MemberTypes.Method, StaticFlags).Cast<MethodBase>().ToArray();
-                if (ms.Length > 0)
-                {
-                    SetField(L, op[0], l => CallOverloads(l, ms, 1, op[1]), true);
-                }
             }
             if (IsDelegateType(type))
             {
@@ -280,7 +264,7 @@ namespace XLua
                 return 1;
             }
             string key = LuaAPI.lua_tostring(L, 2);
-            if (key == null || ti.missing.Contains(key))
+            if (key == null)
             {
                 LuaAPI.lua_pushnil(L);
                 return 1;
@@ -309,7 +293,6 @@ namespace XLua
             }
             if (methods.Count == 0)
             {
-                ti.missing.Add(key);
                 LuaAPI.lua_pushnil(L);
                 return 1;
             }
@@ -321,12 +304,6 @@ namespace XLua
         int InstanceSet(IntPtr L, TypeTables ti)
         {
             object o = FastGetCSObj(L, 1);
-            if (LuaAPI.lua_type(L, 2) == LuaTypes.LUA_TNUMBER && o is IList)
-            {
-                Type elem = o.GetType().IsArray ? o.GetType().GetElementType() : typeof(object);
-                ((IList)o)[(int)LuaAPI.lua_toint64(L, 2)] = GetObject(L, 3, elem);
-                return 0;
-            }
             string key = LuaAPI.lua_tostring(L, 2);
             MemberInfo[] members = key == null ? new MemberInfo[0] : ti.type.GetMember(key, InstanceFlags);
             PropertyInfo prop = members.OfType<PropertyInfo>().FirstOrDefault(p => p.GetIndexParameters().Length == 0);
@@ -342,7 +319,7 @@ namespace XLua
         int ClassGet(IntPtr L, TypeTables ti)
         {
             string key = LuaAPI.lua_tostring(L, 1);
-            if (key == null || ti.clsMissing.Contains(key))
+            if (key == null)
             {
                 LuaAPI.lua_pushnil(L);
                 return 1;
@@ -385,7 +362,6 @@ namespace XLua
             }
             else
             {
-                ti.clsMissing.Add(key);
                 LuaAPI.lua_pushnil(L);
                 return 1;
             }
@@ -493,10 +469,6 @@ namespace XLua
                 }
                 if (i == ps.Length - 1 && IsParams(p))
                 {
-                    if (li == top && LuaAPI.lua_type(L, li) == LuaTypes.LUA_TUSERDATA && Score(L, li, p.ParameterType) > 0)
-                    {
-                        return score + 3;
-                    }
                     for (; li <= top; li++)
                     {
                         int s = Score(L, li, p.ParameterType.GetElementType());
@@ -530,7 +502,7 @@ namespace XLua
                 {
                     args[i] = t.IsValueType ? Activator.CreateInstance(t) : null;
                 }
-                else if (i == ps.Length - 1 && IsParams(p) && !(li == top && LuaAPI.lua_type(L, li) == LuaTypes.LUA_TUSERDATA && Score(L, li, t) > 0))
+                else if (i == ps.Length - 1 && IsParams(p))
                 {
                     Type elem = t.GetElementType();
                     Array rest = Array.CreateInstance(elem, Math.Max(0, top - li + 1));
@@ -585,15 +557,7 @@ namespace XLua
             object target = hasSelf ? FastGetCSObj(L, first) : null;
             ParameterInfo[] ps = best.GetParameters();
             object[] args = ConvertArgs(L, ps, hasSelf ? first + 1 : first, top);
-            object ret;
-            try
-            {
-                ret = best is ConstructorInfo ? ((ConstructorInfo)best).Invoke(args) : best.Invoke(target, args);
-            }
-            catch (TargetInvocationException e)
-            {
-                return LuaAPI.luaL_error(L, "c# exception:" + e.InnerException);
-            }
+            object ret = best is ConstructorInfo ? ((ConstructorInfo)best).Invoke(args) : best.Invoke(target, args);
             int n = 0;
             if (!(best is MethodInfo) || ((MethodInfo)best).ReturnType != typeof(void))
             {
@@ -617,10 +581,6 @@ namespace XLua
             {
                 Push(L, Activator.CreateInstance(type));
                 return 1;
-            }
-            if (ctors.Length == 0)
-            {
-                return LuaAPI.luaL_error(L, type.FullName + " does not have a constructor!");
             }
             return CallOverloads(L, ctors, 2, type.FullName + " constructor");
         }
@@ -649,7 +609,6 @@ namespace XLua
                 }
             }
             delegateCache[key] = new WeakReference<Delegate>(d);
-            delegateFunctions.AddOrUpdate(d, fn);
             return d;
         }
 

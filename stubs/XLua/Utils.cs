@@ -10,17 +10,13 @@ namespace XLua
     public enum GenFlag
     {
         No = 0,
-        GCOptimize = 1,
     }
 
     /// <summary>Marks a type reachable from Lua; its static classes' extension methods get colon syntax.</summary>
     public class LuaCallCSharpAttribute : Attribute
     {
-        public GenFlag Flag { get; private set; }
-
         public LuaCallCSharpAttribute(GenFlag flag = GenFlag.No)
         {
-            Flag = flag;
         }
     }
 
@@ -46,7 +42,6 @@ namespace XLua
         LUA_TTABLE = 5,
         LUA_TFUNCTION = 6,
         LUA_TUSERDATA = 7,
-        LUA_TTHREAD = 8,
     }
 
     public static class Utils
@@ -110,7 +105,7 @@ namespace XLua
         {
             idx = LuaAPI.lua_absindex(L, idx);
             LuaAPI.lua_pushstring(L, name);
-            translator.PushAny(L, obj);
+            translator.Push(L, obj);
             LuaAPI.lua_rawset(L, idx);
         }
 
