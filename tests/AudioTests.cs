@@ -19,7 +19,7 @@ public class AudioTests
         return ms.ToArray();
     }
 
-    /// <summary>Serves /a.wav (2 s) on 127.0.0.1, 404 for anything else.</summary>
+    /// <summary>Serves /a.wav (30 s, so it cannot end while the test waits) and /d.wav (0.5 s) on 127.0.0.1, 404 for anything else.</summary>
     static (HttpListener, string) Serve()
     {
         var probe = new TcpListener(IPAddress.Loopback, 0);
@@ -29,13 +29,14 @@ public class AudioTests
         var http = new HttpListener();
         http.Prefixes.Add($"http://127.0.0.1:{port}/");
         http.Start();
-        byte[] wav = Wav(2f);
+        byte[] wav = Wav(30f), shortWav = Wav(0.5f);
         Task.Run(async () =>
         {
             while (http.IsListening)
             {
                 var ctx = await http.GetContextAsync();
                 if (ctx.Request.Url.AbsolutePath == "/a.wav") ctx.Response.OutputStream.Write(wav);
+                else if (ctx.Request.Url.AbsolutePath == "/d.wav") ctx.Response.OutputStream.Write(shortWav);
                 else ctx.Response.StatusCode = 404;
                 ctx.Response.Close();
             }
@@ -84,7 +85,7 @@ local co = coroutine.create(function()
   print('replayed', go:is_audio_playing(a), go:get_current_time(a) < 0.1)
   go:stop_all_audio(); frames(1)
   print('states', show(a), show(b), show(c), go:get_audio_length(a))
-  CS.WebResourceManager.sharedInstance:LoadWav(HTTP, function(ok, clip) d = go:play_audio(clip, cb) end)
+  CS.WebResourceManager.sharedInstance:LoadWav('{root}d.wav', function(ok, clip) d = go:play_audio(clip, cb) end)
   wait(function() return d and go:get_audio_length(d) == 0 end)
   print('clip', show(d))
 end)
@@ -98,8 +99,8 @@ end }}
             Assert.True(app.StepUntil(() => app.Log.Exists(l => l.StartsWith("clip")), 30), string.Join("\n", app.Log));
         }
         finally { http.Stop(); }
-        string[] expected = { "length\t2.0\t0.25\t1,5", "reused\ttrue", "paused\ttrue\tfalse\ttrue", "resumed\ttrue\ttrue",
-            "volume\t0.25\t0.5", "replayed\ttrue\ttrue", "states\t1,2,3,2,5,2,5\t1,2,5\t1,5\t2.0", "clip\t2,5" };
+        string[] expected = { "length\t30.0\t0.25\t1,5", "reused\ttrue", "paused\ttrue\tfalse\ttrue", "resumed\ttrue\ttrue",
+            "volume\t0.25\t0.5", "replayed\ttrue\ttrue", "states\t1,2,3,2,5,2,5\t1,2,5\t1,5\t30.0", "clip\t2,5" };
         foreach (string line in expected) Assert.True(app.Log.Contains(line), line + "\n" + string.Join("\n", app.Log));
     }
 
