@@ -254,6 +254,13 @@ namespace XLua
 
         // ---- members ----
 
+        /// <summary>The plain (unindexed) property or the field among the members of one name.</summary>
+        static void DataMember(MemberInfo[] members, out PropertyInfo prop, out FieldInfo field)
+        {
+            prop = members.OfType<PropertyInfo>().FirstOrDefault(p => p.GetIndexParameters().Length == 0);
+            field = members.OfType<FieldInfo>().FirstOrDefault();
+        }
+
         int InstanceGet(IntPtr L, TypeTables ti)
         {
             object o = FastGetCSObj(L, 1);
@@ -271,8 +278,9 @@ namespace XLua
             }
             Type type = ti.type;
             MemberInfo[] members = type.GetMember(key, InstanceFlags);
-            PropertyInfo prop = members.OfType<PropertyInfo>().FirstOrDefault(p => p.GetIndexParameters().Length == 0);
-            FieldInfo field = members.OfType<FieldInfo>().FirstOrDefault();
+            PropertyInfo prop;
+            FieldInfo field;
+            DataMember(members, out prop, out field);
             if (prop != null || field != null)
             {
                 AddAccessors(L, ti.getters, ti.setters, key, prop, field, false);
@@ -306,8 +314,9 @@ namespace XLua
             object o = FastGetCSObj(L, 1);
             string key = LuaAPI.lua_tostring(L, 2);
             MemberInfo[] members = key == null ? new MemberInfo[0] : ti.type.GetMember(key, InstanceFlags);
-            PropertyInfo prop = members.OfType<PropertyInfo>().FirstOrDefault(p => p.GetIndexParameters().Length == 0);
-            FieldInfo field = members.OfType<FieldInfo>().FirstOrDefault();
+            PropertyInfo prop;
+            FieldInfo field;
+            DataMember(members, out prop, out field);
             if (prop == null && field == null)
             {
                 return LuaAPI.luaL_error(L, "no such member " + key + " in " + ti.type.FullName);
@@ -326,8 +335,9 @@ namespace XLua
             }
             Type type = ti.type;
             MemberInfo[] members = type.GetMember(key, StaticFlags);
-            PropertyInfo prop = members.OfType<PropertyInfo>().FirstOrDefault(p => p.GetIndexParameters().Length == 0);
-            FieldInfo field = members.OfType<FieldInfo>().FirstOrDefault();
+            PropertyInfo prop;
+            FieldInfo field;
+            DataMember(members, out prop, out field);
             if (field != null && type.IsEnum)
             {
                 LuaAPI.lua_getref(L, ti.cls);
@@ -377,8 +387,9 @@ namespace XLua
         {
             string key = LuaAPI.lua_tostring(L, 1);
             MemberInfo[] members = key == null ? new MemberInfo[0] : ti.type.GetMember(key, StaticFlags);
-            PropertyInfo prop = members.OfType<PropertyInfo>().FirstOrDefault(p => p.GetIndexParameters().Length == 0);
-            FieldInfo field = members.OfType<FieldInfo>().FirstOrDefault();
+            PropertyInfo prop;
+            FieldInfo field;
+            DataMember(members, out prop, out field);
             if (prop == null && field == null)
             {
                 return LuaAPI.luaL_error(L, "no such static member " + key + " in " + ti.type.FullName);
