@@ -310,11 +310,8 @@ public static class GameObjectAudioExtension {
         
         GameObjectAudioPlayer[] arr = obj.GetComponents<GameObjectAudioPlayer>();
         if (arr != null && arr.Length>0) {
-            // Stop moves the player to Complete first; with autoDie on, the player is scheduled
-            // for destruction before play() runs.
             foreach (GameObjectAudioPlayer player in arr) {
                 if (guid == player.get_guid()) {
-                    player.stop();
                     player.play();
                 }
             }

@@ -237,7 +237,7 @@ public class GameObjectSpriteLoader : MonoBehaviour
 
             if (request.isHttpError || request.isNetworkError)
             {
-                Report(false,null,url,request.error);
+                Report(false,null,this.url,request.error);
 				// The same URL failing again is not remembered, so the next load tries the network
 				// again.
 				UnityEngine.Object.Destroy(this);
@@ -250,7 +250,7 @@ public class GameObjectSpriteLoader : MonoBehaviour
                 Sprite sprite = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2(0.5f, 0.5f));
 
                 SetSprite(sprite);
-                Report(true,sprite,url,"");
+                Report(true,sprite,this.url,"");
                 WebTextureComponet comp = null;
                 this.gameObject.TryGetComponent<WebTextureComponet>(out comp);
                 if (comp == null)

@@ -195,7 +195,7 @@ public class GameObjectTextureLoader : MonoBehaviour
 
             if (request.isHttpError || request.isNetworkError)
             {
-                Report(false,null,url,request.error);
+                Report(false,null,this.url,request.error);
 				UnityEngine.Object.Destroy(this);
             }
             else
@@ -205,7 +205,7 @@ public class GameObjectTextureLoader : MonoBehaviour
                 Texture2D tex = (handle as DownloadHandlerTexture).texture;
 
                 SetTexture(tex);
-                Report(true,tex,url,"");
+                Report(true,tex,this.url,"");
                 WebTextureComponet comp = null;
                 this.gameObject.TryGetComponent<WebTextureComponet>(out comp);
                 if (comp == null)

@@ -54,9 +54,9 @@ public class AudioTests
         app.Script("main.lua", $@"
 local HTTP, PATH, BAD = '{root}a.wav', '{path}', '{root}none.wav'
 local go = CS.UnityEngine.GameObject('speaker')
-local seen, players = {{}}, {{}}
+local seen = {{}}
 local function cb(p, s)
-  local g = p:get_guid(); players[g] = p
+  local g = p:get_guid()
   local t = seen[g] or {{}}; seen[g] = t
   if t[#t] ~= s then t[#t + 1] = s end
 end
@@ -79,10 +79,12 @@ local co = coroutine.create(function()
   print('volume', v, src.volume)
   local last = 0
   wait(function() local now = go:get_current_time(b); local wrapped = now < last; last = now; return wrapped end)
-  go:unloop_audio(b)
+  go:unloop_audio(b); frames(6)
+  go:replay_audio(b); frames(1)
+  print('replayed', go:is_audio_playing(b), go:get_current_time(b) < 0.05)
+  frames(6); go:pause_audio(b); frames(1); go:replay_audio(b); frames(12)
+  print('replayed after pause', go:is_audio_playing(b), go:get_audio_length(b))
   wait(function() return go:get_audio_length(b) == 0 end)
-  players[a]:auto_destroy(false); go:replay_audio(a); frames(1)
-  print('replayed', go:is_audio_playing(a), go:get_current_time(a) < 0.1)
   go:stop_all_audio(); frames(1)
   print('states', show(a), show(b), show(c), go:get_audio_length(a))
   CS.WebResourceManager.sharedInstance:LoadWav('{root}d.wav', function(ok, clip) d = go:play_audio(clip, cb) end)
@@ -100,7 +102,7 @@ end }}
         }
         finally { http.Stop(); }
         string[] expected = { "length\t30.0\t0.25\t1,5", "reused\ttrue", "paused\ttrue\tfalse\ttrue", "resumed\ttrue\ttrue",
-            "volume\t0.25\t0.5", "replayed\ttrue\ttrue", "states\t1,2,3,2,5,2,5\t1,2,5\t1,5\t30.0", "clip\t2,5" };
+            "volume\t0.25\t0.5", "replayed\ttrue\ttrue", "replayed after pause\ttrue\t0.25", "states\t1,2,3,2,5\t1,2,3,2,5\t1,5\t0.0", "clip\t2,5" };
         foreach (string line in expected) Assert.True(app.Log.Contains(line), line + "\n" + string.Join("\n", app.Log));
     }
 

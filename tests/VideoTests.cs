@@ -25,6 +25,7 @@ player.aspectRatio = V.VideoAspectRatio.FitInside
 player:playbackStateChanged('+', function(s) say('state', s) end)
 player:loadStateChanged('+', function(s, stalled) say('load', s, stalled) end)
 player:playbackDidFinish('+', function(r) say('finish', r) end)
+player:firstFrameRendered('+', function() say('first frame', raw.color.a) end)
 player:Init('file:///movie.mp4', V.VideoDecodeType.Hard)
 local steps = {
   function() player:Prepare() say('prepared', player.isPrepared, player.Duration, player.width, player.height, rt.sizeDelta.x, rt.sizeDelta.y, raw.texture == nil) end,
@@ -44,7 +45,8 @@ time_manager = { update = function() local f = table.remove(steps, 1) if f then 
             ">\tprepared\ttrue\t10.0\t1280\t720\t400.0\t225.0\ttrue",
             ">\ttexture\t1280\t720",
             ">\tstate\tPlaying",
-            ">\tplaying\ttrue\t1.0",
+            ">\tplaying\ttrue\t0.0",
+            ">\tfirst frame\t1.0",
             ">\tstate\tPaused",
             ">\tstate\tStopped",
             ">\tfinish\tUserExited",
@@ -52,6 +54,28 @@ time_manager = { update = function() local f = table.remove(steps, 1) if f then 
         }, app.Log.Where(l => l.StartsWith(">")));
         Assert.Contains("OnApplicationFocus hasFocus = False", app.Log);
         Assert.Contains("C# OnDestroy", app.Log);
+    }
+
+    /// <summary>Played in the chunk that adds it: the first frame comes on a later frame, after Start.</summary>
+    [Fact]
+    public void VideoPlayedInItsFirstChunkShowsItsFirstFrameLater()
+    {
+        using var app = new LuaApp();
+        app.Script("main.lua", @"
+local UE, V = CS.UnityEngine, CS.ralviTor.Player
+local go = UE.GameObject('video')
+local raw = go:AddComponent(typeof(UE.UI.RawImage))
+raw.color = UE.Color(0, 0, 0, 0)
+local player = go:AddComponent(typeof(V.IHVideoPlayer))
+local played = UE.Time.frameCount
+player:firstFrameRendered('+', function() print('first frame', UE.Time.frameCount > played, raw.color.a) end)
+player:Init('file:///movie.mp4', V.VideoDecodeType.Hard)
+player:Prepare()
+player:Play()
+time_manager = { update = function() print('frame', raw.texture ~= nil, player.IsPlaying) end }")
+           .Start(frames: 4);
+        Assert.Contains("first frame\ttrue\t1.0", app.Log);
+        Assert.Equal("frame\ttrue\ttrue", app.Log.Last());
     }
 
     /// <summary>The sizes IHVideoPlayer's comments state for a 400x400 parent; Stretch leaves the

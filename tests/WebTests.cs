@@ -104,6 +104,22 @@ end)", "texture\ttrue\t2\t3\ttrue");
     }
 
     [Fact]
+    public void J16_ImagesReadFromTheDiskCacheReportTheRequestedUrl()
+    {
+        Directory.CreateDirectory(Path.Combine(app.PersistentData, "png"));
+        File.WriteAllBytes(Path.Combine(app.PersistentData, "png", GameObjectSpriteLoader.Md5Encrypt(Base + "gone.png")), Png);
+        Run(@"
+local url = base .. 'gone.png'
+local a, cube = CS.UnityEngine.GameObject('a'), CS.UnityEngine.GameObject('cube')
+a:AddComponent(typeof(CS.UnityEngine.UI.Image))
+cube:AddComponent(typeof(CS.UnityEngine.MeshRenderer))
+a:load_sprite(url, nil, function(ok, sp, u) print('sprite', ok, u) end)
+cube:load_texture(url, nil, function(ok, tex, u) print('texture', ok, u) end)", $"texture\ttrue\t{Base}gone.png");
+        Assert.True(app.StepUntil(() => app.Log.Contains($"sprite\ttrue\t{Base}gone.png")), string.Join("\n", app.Log));
+        Assert.False(hits.ContainsKey("/gone.png"));
+    }
+
+    [Fact]
     public void J16_MemoryCacheIsSharedByUrlWithAUserPerObjectAndReleased()
     {
         Run(@"

@@ -1,7 +1,9 @@
 /* Stand-in for the native video player library "ralviTorPlayer": a device, not rebuilt. It keeps
  * each created player's id and state, answers the queries from that state, and reports through
  * the registered callbacks as a player would. Nothing is decoded or drawn: a prepared player
- * reports a nominal 1280x720 shared texture and a nominal duration.
+ * reports a nominal 1280x720 shared texture and a nominal duration. As a decoder would, it reports
+ * the first decoded and rendered frame later, from the per-frame call of ralviTorPlayerDevice.cs on
+ * the main thread at the second such call after Play: never in the frame of Play, and after Start.
  * Calls take UTF-8 ids; callbacks hand ids back as UTF-16 (the C# side marshals them as LPTStr). */
 #include <stdint.h>
 #include <stdio.h>
@@ -25,7 +27,7 @@ enum { FINISH_ENDED = 0, FINISH_USER_EXITED = 2 };
 typedef struct {
     char id[32];
     uint16_t wide_id[32];
-    int used, prepared, state, load_state, first_frame_shown;
+    int used, prepared, state, load_state, first_frame_shown, first_frame_due;
     float position;
     double playing_since;
 } player_t;
@@ -124,10 +126,19 @@ void IHVideoPlayerNativePlay(const char *id) {
     set_state(p, PLAYING);
     if (!p->first_frame_shown) {
         p->first_frame_shown = 1;
+        p->first_frame_due = 2;
+    }
+    if (on_texture_needs_update) on_texture_needs_update(p->wide_id);
+}
+
+/* Called once a frame: counts down each pending first frame and reports it when it is due. */
+void IHVideoPlayerNativeDeviceFrame(void) {
+    for (int i = 0; i < MAX_PLAYERS; i++) {
+        player_t *p = &players[i];
+        if (!p->used || p->first_frame_due == 0 || --p->first_frame_due > 0) continue;
         if (on_first_decoded) on_first_decoded(p->wide_id);
         if (on_first_rendered) on_first_rendered(p->wide_id);
     }
-    if (on_texture_needs_update) on_texture_needs_update(p->wide_id);
 }
 
 void IHVideoPlayerNativePause(const char *id) {
