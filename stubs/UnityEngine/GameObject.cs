@@ -1,7 +1,6 @@
 // Stand-in for Unity's engine: GameObject (components, activation, Find, SendMessage).
 using System;
 using System.Collections.Generic;
-using System.Runtime.CompilerServices;
 
 namespace UnityEngine
 {
@@ -57,9 +56,7 @@ namespace UnityEngine
 
         internal Component AddComponentRaw(Type type)
         {
-            var c = (Component)(type.GetConstructor(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public
-                    | System.Reflection.BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
-                ? Activator.CreateInstance(type, true) : RuntimeHelpers.GetUninitializedObject(type));
+            var c = (Component)NewInstance(type);
             c.gameObject = this;
             components.Add(c);
             if (c is MonoBehaviour mb) EngineLoop.behaviours.Add(mb);

@@ -132,10 +132,14 @@ namespace UnityEngine
                 return true;
             }
             if (!t.IsDefined(typeof(SerializableAttribute), false)) return false;
-            result = t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
-                ? Activator.CreateInstance(t, true) : RuntimeHelpers.GetUninitializedObject(t);
+            result = NewInstance(t);
             CopyFields(v, result, map, depth + 1);
             return true;
         }
+
+        /// <summary>A new instance through its parameterless constructor, public or not; without one, with no constructor run.</summary>
+        internal static object NewInstance(Type t)
+            => t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+                ? Activator.CreateInstance(t, true) : RuntimeHelpers.GetUninitializedObject(t);
     }
 }
