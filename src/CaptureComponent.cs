@@ -113,6 +113,8 @@ public class CaptureComponent : MonoBehaviour
             fileSavePath = savePath;
         }
         File.WriteAllBytes(fileSavePath, desTex.EncodeToPNG());
+        Destroy(tex);
+        Destroy(desTex);
         if (actionEndCapture != null)
         {
             actionEndCapture.Action();
@@ -182,6 +184,8 @@ public class CaptureComponent : MonoBehaviour
             fileSavePath = savePath;
         }
         File.WriteAllBytes(fileSavePath, desTex.EncodeToPNG());
+        Destroy(tex1);
+        Destroy(desTex);
         if (actionEndCapture != null)
         {
             actionEndCapture.Action();

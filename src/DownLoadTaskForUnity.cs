@@ -119,6 +119,7 @@ public class DownLoadTaskForUnity{
 		if (request.isNetworkError || request.isHttpError) {
 			// On failure, tbytes is 0 and ecode carries the HTTP response code.
 			ChangeStateTo (DownLoadState.IHDownloadStatusFailed, (int)request.downloadedBytes, 0,(int)request.responseCode,request.error);
+			request.Dispose ();
 			yield break;
 		}
 		if (request.isDone) {
@@ -141,6 +142,7 @@ public class DownLoadTaskForUnity{
 			Debug.Log ("下载完成:" +GetFileFullPath());
 			// On success, the errmsg slot carries the file's full path.
 			ChangeStateTo (DownLoadState.IHDownloadStatusFinished, (int)request.downloadedBytes, 0,0,file.FullName);
+			request.Dispose ();
 			yield break;
 
 

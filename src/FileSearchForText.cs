@@ -40,7 +40,7 @@ public class FileSearchForText : FileSearchBase
                     }
                     else
                     {
-                        if (file.Name.Contains(".lua") || file.Name.Contains(".bytes"))
+                        if (file.Extension.Equals(".lua") || file.Extension.Equals(".bytes"))
                         {
                             fileInfoCache[fileNameWithoutExtension] = file.FullName;
                         }

@@ -67,9 +67,8 @@ public class ClientNetWorkHttpRequest : MonoBehaviour {
     }
 
     public void add_request_header(string key, string value) {
-        // Dictionary.Add throws on a duplicate key, so adding Content-Type again without clearing
-        // first fails.
-        requestHeader.Add(key, value);
+        // A header added again, Content-Type included, takes the new value.
+        requestHeader[key] = value;
     }
 
     public void clean_request_header() {
@@ -172,7 +171,7 @@ public class ClientNetWorkHttpRequest : MonoBehaviour {
 
     /// <summary>
     /// Builds "key=value" pairs joined by "&amp;"; booleans, numbers and strings are kept, other
-    /// value types are skipped. E.g. {"a":1,"b":"x"} becomes "a=1&amp;b=x". Values are not
+    /// value types are skipped. E.g. {"a":1,"b":"x"} becomes "a=1&amp;b=x". String values are
     /// url-encoded.
     /// </summary>
     protected string get_post_params(string json) {
@@ -195,7 +194,7 @@ public class ClientNetWorkHttpRequest : MonoBehaviour {
                     index += 1;
                     break;
                 case JSONObject.Type.STRING:
-                    keySetValue = key + "=" + _obj.str;
+                    keySetValue = key + "=" + System.Uri.EscapeDataString(_obj.str);
                     index += 1;
                     break;
             }

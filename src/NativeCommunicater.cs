@@ -74,7 +74,11 @@ using System.Runtime.InteropServices;
         }
         try
         {
-            if (native_communicater_for_android != null)
+            if (Application.platform == RuntimePlatform.IPhonePlayer)
+            {
+                application_report_log(content);
+            }
+            else if (native_communicater_for_android != null)
             {
                 native_communicater_for_android.Call<string>("application_report_log", content);
             }
@@ -100,6 +104,10 @@ using System.Runtime.InteropServices;
     {
         try
         {
+            if (Application.platform == RuntimePlatform.IPhonePlayer)
+            {
+                return application_call_native(message, paramStr, blockID);
+            }
             if (native_communicater_for_android!=null)
             {
                 return native_communicater_for_android.Call<string>("on_message", message, paramStr, blockID);

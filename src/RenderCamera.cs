@@ -26,6 +26,14 @@ public class RenderCamera : MonoBehaviour {
     private CanvasGroup m_cg2;
 
     private CanvasGroup m_bookCg;
+    // The textures made in Start go with the component.
+    void OnDestroy()
+    {
+        Destroy(m_rt1);
+        Destroy(m_rt2);
+        Destroy(m_tex);
+    }
+
     // Use this for initialization
     void Start () {
         RectTransform rectTransform = m_canvas.GetComponent<RectTransform>();

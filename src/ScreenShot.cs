@@ -15,6 +15,14 @@ public class ScreenShot : MonoBehaviour {
 
     private CanvasGroup m_cg1;
     private CanvasGroup m_cg2;
+    // The textures made in Start go with the component.
+    void OnDestroy()
+    {
+        Destroy(m_rt1);
+        Destroy(m_rt2);
+        Destroy(m_tex);
+    }
+
     // Use this for initialization
     void Start () {
         // The capture size is fixed at 2494x1536 whatever the screen or canvas size.

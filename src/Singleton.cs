@@ -93,7 +93,12 @@ public class NativeMessageDistributer {
 			processingList = waittingList;
 			waittingList = ex;
 			foreach (var item in processingList) {
-				item.Process ();
+				// A handler that throws is logged, and the batch goes on, so the list is always cleared.
+				try {
+					item.Process ();
+				} catch (System.Exception e) {
+					Debug.LogException (e);
+				}
 				// Each message is returned to its pool right after it runs, so a handler must not
 				// keep a reference to it.
 				RecyleMessage (item);

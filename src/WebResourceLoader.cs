@@ -66,7 +66,7 @@ public class WebResourceLoader : MonoBehaviour
                     request.downloadHandler = new DownloadHandlerTexture();
                     break;
                 case WebResourceType.AssetBundle:
-                    var re = new DownloadHandlerAssetBundle(url, 2);
+                    var re = new DownloadHandlerAssetBundle(url, 0);
                     request.downloadHandler = re;
                     break;
                 case WebResourceType.Audio:

@@ -145,7 +145,7 @@ print(A.Analytics.initializeOnStartup, A.Analytics.enabled, A.Analytics.deviceSt
         app.Script("main.lua", @"
 local N = CS.NativeCommunicater
 local q = CS.NativeMessageDistributer.sharedInstance()
-N.native_call_application_call_back = function(name) print('note ' .. name) end
+N.native_call_application_call_back = function(name) print('note ' .. name) assert(name ~= 'bad') end
 N.report_download_task_delegate_call_back = function(url, st) print('download ' .. url .. ' ' .. st) end
 local b = CS.NativeCommunicaterBlock()
 b.callback = function(p) print('block ' .. p) end
@@ -153,7 +153,7 @@ local frame = 0
 time_manager = { update = function()
   frame = frame + 1
   if frame == 1 then
-    q:AddNormalNotification('a', '') q:AddDownLoadProgressInfo('u', 4, 1, 1, 0, '') q:AddBlockWithParam(b, 'c') q:AddNormalNotification('d', '')
+    q:AddNormalNotification('a', '') q:AddDownLoadProgressInfo('u', 4, 1, 1, 0, '') q:AddBlockWithParam(b, 'c') q:AddNormalNotification('bad', '') q:AddNormalNotification('d', '')
     print('queued')
   elseif frame == 2 then
     q:AddNormalNotification('x', '') q:Clear() q:AddNormalNotification('y', '')
@@ -171,7 +171,7 @@ end }").Start(frames: 4);
         t.Join();
         Assert.NotNull(thrown);
         app.Step();
-        Assert.Equal(new[] { "queued", "note a", "download u 4", "block c", "note d", "note e", "note from thread" },
+        Assert.Equal(new[] { "queued", "note a", "download u 4", "block c", "note bad", "note d", "note e", "note from thread" },
             app.Log.FindAll(l => l == "queued" || l.StartsWith("note ") || l.StartsWith("download ") || l.StartsWith("block ")));
     }
 

@@ -38,6 +38,17 @@ print('answer', go:call_native('is_have_file_in_android_assets', '[""hello.txt""
     }
 
     [Fact]
+    public void OnIPhoneCallsAndLogsGoToTheIOSBindingNotToJava()
+    {
+        using var app = new LuaApp(RuntimePlatform.IPhonePlayer);
+        app.Script("main.lua", @"
+print('answer', CS.UnityEngine.GameObject('n'):call_native('ping', '{}'))
+CS.NativeCommunicater.app_report_log('line')").Start();
+        Assert.Contains("answer\t", app.Log);
+        Assert.DoesNotContain(app.Log, l => l.Contains("获取Java单例失败"));
+    }
+
+    [Fact]
     public void BlocksRunOnceUnlessKeptAndAreDroppedWithTheirObject()
     {
         using var app = Android(@"

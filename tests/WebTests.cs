@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Concurrent;
 using System.IO;
+using System.IO.Compression;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
@@ -36,7 +37,7 @@ public class WebTests : IDisposable
         Task.Run(Serve);
     }
 
-    /// <summary>GET /img.png and /tone.wav (8000 Hz mono 16-bit, 0.5 s) serve files; POST echoes
+    /// <summary>GET /img.png, /tone.wav (8000 Hz mono 16-bit, 0.5 s) and /pack.ab (a bundle) serve files; POST echoes
     /// "form|Content-Type|X-Token" at /api; anything else is 404.</summary>
     async Task Serve()
     {
@@ -51,10 +52,19 @@ public class WebTests : IDisposable
                 body = Encoding.UTF8.GetBytes(new StreamReader(c.Request.InputStream).ReadToEnd() + "|" + c.Request.ContentType + "|" + c.Request.Headers["X-Token"]);
             else if (path == "/img.png" || path == "/other.png") body = Png;
             else if (path == "/tone.wav") body = Wav(8000, 4000);
+            else if (path == "/pack.ab") body = Bundle();
             if (body == null) c.Response.StatusCode = 404;
             else c.Response.OutputStream.Write(body, 0, body.Length);
             c.Response.Close();
         }
+    }
+
+    static byte[] Bundle()
+    {
+        var ms = new MemoryStream();
+        using (var zip = new ZipArchive(ms, ZipArchiveMode.Create, true))
+            using (var w = new StreamWriter(zip.CreateEntry("hello.bytes").Open())) w.Write("return 1");
+        return ms.ToArray();
     }
 
     static byte[] Wav(int rate, int samples)
@@ -194,8 +204,9 @@ local net = CS.UnityEngine.GameObject('net')
 net:request(base .. 'api', '{""a"":1.5,""b"":""x"",""o"":{""p"":1}}', '{""b"":""y"",""c"":true}', '', function(code, body)
   print('first', code, body)
   local r = net:GetComponent(typeof(CS.ClientNetWorkHttpRequest))
+  r:add_request_header('X-Token', 't0')
   r:add_request_header('X-Token', 't1')
-  net:request(base .. 'api', '', '{""q"":""1""}', '', function(code2, body2)
+  net:request(base .. 'api', '', '{""q"":""x y&z=1+2""}', '', function(code2, body2)
     print('added', code2, body2)
     net:request(base .. 'api', '', '', '{""X-Token"":""h""}', function(code3, body3)
       print('given', code3, body3)
@@ -205,8 +216,18 @@ net:request(base .. 'api', '{""a"":1.5,""b"":""x"",""o"":{""p"":1}}', '{""b"":""
   end)
 end)", "failed\t-1\tHTTP/1.1 404 Not Found");
         Assert.Contains("first\t0\ta=1.5&b=y&c=True|application/x-www-form-urlencoded|", app.Log);
-        Assert.Contains("added\t0\tq=1|application/x-www-form-urlencoded|t1", app.Log);
+        Assert.Contains("added\t0\tq=x%20y%26z%3D1%2B2|application/x-www-form-urlencoded|t1", app.Log);
         Assert.Contains("given\t0\t||h", app.Log);
+    }
+
+    [Fact]
+    public void J29_WebResourceLoaderLoadsAnAssetBundle()
+    {
+        Run(@"
+local l = CS.UnityEngine.GameObject('l'):AddComponent(typeof(CS.WebResourceLoader))
+l.url, l.resourceType = base .. 'pack.ab', CS.WebResourceLoader.WebResourceType.AssetBundle
+l.luaCallback = function(ok, ab) print('bundle', ok, ab and ab:GetAllAssetNames()[0]) end
+l:StartWorking()", "bundle\ttrue\thello.bytes");
     }
 
     [Fact]

@@ -186,14 +186,17 @@ namespace UnityEngine.Networking
         }
     }
 
-    /// <summary>The downloaded bundle (a zip file) is kept in a temporary file and opened from there.</summary>
+    /// <summary>The downloaded bundle (a zip file) is kept in a temporary file and opened from there; a
+    /// crc other than 0 must equal the CRC-32 of its bytes.</summary>
     public class DownloadHandlerAssetBundle : DownloadHandler
     {
-        public DownloadHandlerAssetBundle(string url, uint crc) { }
+        readonly uint crc;
+        public DownloadHandlerAssetBundle(string url, uint crc) { this.crc = crc; }
         public AssetBundle assetBundle { get; internal set; }
 
         internal override string Decode(string url)
         {
+            if (crc != 0 && System.IO.Hashing.Crc32.HashToUInt32(data) != crc) return "CRC Mismatch. Provided " + crc;
             string path = Path.Combine(Path.GetTempPath(), "bundle-" + Guid.NewGuid().ToString("N"));
             File.WriteAllBytes(path, data);
             assetBundle = AssetBundle.LoadFromFile(path);

@@ -131,7 +131,8 @@ namespace ralviTor.Player
             Debug.Log($"C# Init url: {url0}, decode type = {decodeType}");
             url = url0;
             // The native player is created here, and its id routes all later calls and callbacks.
-            // Calling Init twice replaces the id without destroying the first player.
+            // Calling Init again first destroys the earlier player, as on destroy.
+            OnDestroy();
             _nativePlayerId = IHVideoPlayerNative.IHVideoPlayerNativeCreateVideoPlayer(url, (int)decodeType);
             _native.addCallback(_nativePlayerId, this);
             Debug.Log($"C# Init nativePlayerId: {_nativePlayerId}");
@@ -149,6 +150,7 @@ namespace ralviTor.Player
             _native = IHVideoPlayerNative.SharedInstance();
             _native.removeCallback(_nativePlayerId);
             IHVideoPlayerNative.IHVideoPlayerNativeDestroyVideoPlayer(_nativePlayerId);
+            Destroy(_sharedTexture);
             Debug.Log($"C# OnDestroy");
         }
 
@@ -177,8 +179,9 @@ namespace ralviTor.Player
         public void OnSharedTextureChanged(string playerId, int w,  int h, System.IntPtr textureId){
             Debug.Log($"Texture2D.CreateExternalTexture w: {w}, h: {h}, textureId: {textureId}");
             // Wraps the native texture handle without copying pixels. A new external texture is
-            // made each time the native side reports a new size or handle. The RawImage only
-            // receives it later, in OnRenderObject.
+            // made each time the native side reports a new size or handle, and the one before is
+            // destroyed. The RawImage only receives it later, in OnRenderObject.
+            Destroy(_sharedTexture);
             _sharedTexture = Texture2D.CreateExternalTexture(w, h, TextureFormat.RGBA32, false, true, textureId);
             _needsUpdateTexture = true;
             width   = (uint)w;

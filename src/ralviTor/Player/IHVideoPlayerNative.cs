@@ -105,6 +105,16 @@ namespace ralviTor.Player
         // Singleton instance.
         private static IHVideoPlayerNative instance;
 
+        private static readonly onSharedTextureChangedDelegate keptSharedTextureChanged = onSharedTextureChangedHandler;
+        private static readonly onSharedTextureContentNeedsUpdateDelegate keptSharedTextureContentNeedsUpdate = onSharedTextureContentNeedsUpdateHandler;
+        private static readonly onPlaybackStateChangedDelegate keptPlaybackStateChanged = onPlaybackStateChangedHandler;
+        private static readonly onLoadStateChangedDelegate keptLoadStateChanged = onLoadStateChangedHandler;
+        private static readonly onPlaybackDidFinishDelegate keptPlaybackDidFinish = onPlaybackDidFinishHandler;
+        private static readonly onMovieSizeAvailableDelegate keptMovieSizeAvailable = onMovieSizeAvailableHandler;
+        private static readonly onMovieDownloadSpeedChangedDelegate keptMovieDownloadSpeedChanged = onMovieDownloadSpeedChangedHandler;
+        private static readonly onFirstFrameDecodedDelegate keptFirstFrameDecoded = onFirstFrameDecodedHandler;
+        private static readonly onFirstFrameRenderedDelegate keptFirstFrameRendered = onFirstFrameRenderedHandler;
+
         // Dictionary mapping playerIds to their associated callbacks.
         private Dictionary<string, IHVideoPlayerNativeCallback> mCallbacks = new Dictionary<string, IHVideoPlayerNativeCallback>();
 
@@ -125,16 +135,17 @@ namespace ralviTor.Player
         private IHVideoPlayerNative()
         {
             // The handlers passed here are static methods, as MonoPInvokeCallback requires on AOT
-            // platforms. Registration happens once, when the singleton is first built.
-            IHVideoPlayerNativeyRegisterCallback(onSharedTextureChangedHandler,
-                                                 onSharedTextureContentNeedsUpdateHandler,
-                                                 onPlaybackStateChangedHandler,
-                                                 onLoadStateChangedHandler,
-                                                 onPlaybackDidFinishHandler,
-                                                 onMovieSizeAvailableHandler,
-                                                 onMovieDownloadSpeedChangedHandler,
-                                                 onFirstFrameDecodedHandler,
-                                                 onFirstFrameRenderedHandler);
+            // platforms, held in static fields so that the delegates native code calls are never
+            // collected. Registration happens once, when the singleton is first built.
+            IHVideoPlayerNativeyRegisterCallback(keptSharedTextureChanged,
+                                                 keptSharedTextureContentNeedsUpdate,
+                                                 keptPlaybackStateChanged,
+                                                 keptLoadStateChanged,
+                                                 keptPlaybackDidFinish,
+                                                 keptMovieSizeAvailable,
+                                                 keptMovieDownloadSpeedChanged,
+                                                 keptFirstFrameDecoded,
+                                                 keptFirstFrameRendered);
         }
 
         // Add a callback handler for a specific playerId.
