@@ -19,10 +19,10 @@ namespace XLua.CSObjectWrap
 			Utils.EndObjectRegister(typeof(UnityEngine.Playables.PlayState), L, translator, null, null, null, null, null);
 
 		    Utils.BeginClassRegister(typeof(UnityEngine.Playables.PlayState), L, null, 4, 0, 0);
-			// The -4 index addresses the class table that BeginClassRegister left on the stack.
-			Utils.RegisterObject(L, translator, -4, "Paused", UnityEngine.Playables.PlayState.Paused);
-			Utils.RegisterObject(L, translator, -4, "Playing", UnityEngine.Playables.PlayState.Playing);
-			Utils.RegisterFunc(L, -4, "__CastFrom", __CastFrom);
+			// CLS_IDX addresses the class table that BeginClassRegister left on the stack.
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "Paused", UnityEngine.Playables.PlayState.Paused);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "Playing", UnityEngine.Playables.PlayState.Playing);
+			Utils.RegisterFunc(L, Utils.CLS_IDX, "__CastFrom", __CastFrom);
 
             Utils.EndClassRegister(typeof(UnityEngine.Playables.PlayState), L, translator);
 		}

@@ -19,13 +19,13 @@ namespace XLua.CSObjectWrap
 		    // There are seven class entries: the six modes and __CastFrom. This count tracks the
 		    // RegisterObject lines below.
 		    Utils.BeginClassRegister(typeof(ralviTor.Player.VideoAspectRatio), L, null, 7, 0, 0);
-			Utils.RegisterObject(L, translator, -4, "NoScaling", ralviTor.Player.VideoAspectRatio.NoScaling);
-			Utils.RegisterObject(L, translator, -4, "FitVertically", ralviTor.Player.VideoAspectRatio.FitVertically);
-			Utils.RegisterObject(L, translator, -4, "FitHorizontally", ralviTor.Player.VideoAspectRatio.FitHorizontally);
-			Utils.RegisterObject(L, translator, -4, "FitInside", ralviTor.Player.VideoAspectRatio.FitInside);
-			Utils.RegisterObject(L, translator, -4, "FitOutside", ralviTor.Player.VideoAspectRatio.FitOutside);
-			Utils.RegisterObject(L, translator, -4, "Stretch", ralviTor.Player.VideoAspectRatio.Stretch);
-			Utils.RegisterFunc(L, -4, "__CastFrom", __CastFrom);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "NoScaling", ralviTor.Player.VideoAspectRatio.NoScaling);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "FitVertically", ralviTor.Player.VideoAspectRatio.FitVertically);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "FitHorizontally", ralviTor.Player.VideoAspectRatio.FitHorizontally);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "FitInside", ralviTor.Player.VideoAspectRatio.FitInside);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "FitOutside", ralviTor.Player.VideoAspectRatio.FitOutside);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "Stretch", ralviTor.Player.VideoAspectRatio.Stretch);
+			Utils.RegisterFunc(L, Utils.CLS_IDX, "__CastFrom", __CastFrom);
 
             Utils.EndClassRegister(typeof(ralviTor.Player.VideoAspectRatio), L, translator);
 		}

@@ -17,9 +17,9 @@ namespace XLua.CSObjectWrap
 
 		    // There are three class entries: the two values and __CastFrom.
 		    Utils.BeginClassRegister(typeof(ralviTor.Player.VideoDecodeType), L, null, 3, 0, 0);
-			Utils.RegisterObject(L, translator, -4, "Hard", ralviTor.Player.VideoDecodeType.Hard);
-			Utils.RegisterObject(L, translator, -4, "Soft", ralviTor.Player.VideoDecodeType.Soft);
-			Utils.RegisterFunc(L, -4, "__CastFrom", __CastFrom);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "Hard", ralviTor.Player.VideoDecodeType.Hard);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "Soft", ralviTor.Player.VideoDecodeType.Soft);
+			Utils.RegisterFunc(L, Utils.CLS_IDX, "__CastFrom", __CastFrom);
 
             Utils.EndClassRegister(typeof(ralviTor.Player.VideoDecodeType), L, translator);
 		}

@@ -18,11 +18,11 @@ namespace XLua.CSObjectWrap
 
 		    // There are five class entries: the four states and __CastFrom.
 		    Utils.BeginClassRegister(typeof(ralviTor.Player.VideoLoadState), L, null, 5, 0, 0);
-			Utils.RegisterObject(L, translator, -4, "Unknown", ralviTor.Player.VideoLoadState.Unknown);
-			Utils.RegisterObject(L, translator, -4, "Playable", ralviTor.Player.VideoLoadState.Playable);
-			Utils.RegisterObject(L, translator, -4, "PlaythroughOK", ralviTor.Player.VideoLoadState.PlaythroughOK);
-			Utils.RegisterObject(L, translator, -4, "Stalled", ralviTor.Player.VideoLoadState.Stalled);
-			Utils.RegisterFunc(L, -4, "__CastFrom", __CastFrom);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "Unknown", ralviTor.Player.VideoLoadState.Unknown);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "Playable", ralviTor.Player.VideoLoadState.Playable);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "PlaythroughOK", ralviTor.Player.VideoLoadState.PlaythroughOK);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "Stalled", ralviTor.Player.VideoLoadState.Stalled);
+			Utils.RegisterFunc(L, Utils.CLS_IDX, "__CastFrom", __CastFrom);
 
             Utils.EndClassRegister(typeof(ralviTor.Player.VideoLoadState), L, translator);
 		}

@@ -18,10 +18,10 @@ namespace XLua.CSObjectWrap
 
 		    // There are four class entries: the three reasons and __CastFrom.
 		    Utils.BeginClassRegister(typeof(ralviTor.Player.VideoPlaybackFinishReason), L, null, 4, 0, 0);
-			Utils.RegisterObject(L, translator, -4, "Ended", ralviTor.Player.VideoPlaybackFinishReason.Ended);
-			Utils.RegisterObject(L, translator, -4, "Error", ralviTor.Player.VideoPlaybackFinishReason.Error);
-			Utils.RegisterObject(L, translator, -4, "UserExited", ralviTor.Player.VideoPlaybackFinishReason.UserExited);
-			Utils.RegisterFunc(L, -4, "__CastFrom", __CastFrom);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "Ended", ralviTor.Player.VideoPlaybackFinishReason.Ended);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "Error", ralviTor.Player.VideoPlaybackFinishReason.Error);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "UserExited", ralviTor.Player.VideoPlaybackFinishReason.UserExited);
+			Utils.RegisterFunc(L, Utils.CLS_IDX, "__CastFrom", __CastFrom);
 
             Utils.EndClassRegister(typeof(ralviTor.Player.VideoPlaybackFinishReason), L, translator);
 		}

@@ -18,13 +18,13 @@ namespace XLua.CSObjectWrap
 
 		    // There are seven class entries: the six states plus __CastFrom.
 		    Utils.BeginClassRegister(typeof(ralviTor.Player.VideoPlaybackState), L, null, 7, 0, 0);
-			Utils.RegisterObject(L, translator, -4, "Stopped", ralviTor.Player.VideoPlaybackState.Stopped);
-			Utils.RegisterObject(L, translator, -4, "Playing", ralviTor.Player.VideoPlaybackState.Playing);
-			Utils.RegisterObject(L, translator, -4, "Paused", ralviTor.Player.VideoPlaybackState.Paused);
-			Utils.RegisterObject(L, translator, -4, "Interrupted", ralviTor.Player.VideoPlaybackState.Interrupted);
-			Utils.RegisterObject(L, translator, -4, "SeekingForward", ralviTor.Player.VideoPlaybackState.SeekingForward);
-			Utils.RegisterObject(L, translator, -4, "SeekingBackward", ralviTor.Player.VideoPlaybackState.SeekingBackward);
-			Utils.RegisterFunc(L, -4, "__CastFrom", __CastFrom);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "Stopped", ralviTor.Player.VideoPlaybackState.Stopped);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "Playing", ralviTor.Player.VideoPlaybackState.Playing);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "Paused", ralviTor.Player.VideoPlaybackState.Paused);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "Interrupted", ralviTor.Player.VideoPlaybackState.Interrupted);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "SeekingForward", ralviTor.Player.VideoPlaybackState.SeekingForward);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "SeekingBackward", ralviTor.Player.VideoPlaybackState.SeekingBackward);
+			Utils.RegisterFunc(L, Utils.CLS_IDX, "__CastFrom", __CastFrom);
 
             Utils.EndClassRegister(typeof(ralviTor.Player.VideoPlaybackState), L, translator);
 		}
