@@ -523,10 +523,6 @@ public class GameObjectAudioPlayer : MonoBehaviour {
 
     void ReportState(string msg="") {
         if (playerDelegate != null) {
-
-            if (source != null) {
-                float curtime = source.time;
-            }
             playerDelegate(this, get_state());
         }
     }
@@ -662,8 +658,7 @@ public class GameObjectAudioPlayer : MonoBehaviour {
     }
 
     string UrlFromPath(string path) {
-        path = "file://" + path;
-        return path;
+        return "file://" + path;
     }
 
     /// <summary>

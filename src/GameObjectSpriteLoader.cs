@@ -335,7 +335,7 @@ public static class GameObjectTextureExtension
 		}
 
 		obj.cancel_load_sprite();
-        GameObjectSpriteLoader loader = obj.AddComponent<GameObjectSpriteLoader>() as GameObjectSpriteLoader;
+        GameObjectSpriteLoader loader = obj.AddComponent<GameObjectSpriteLoader>();
         loader.LoadSpriteWithURL(url, holder);
         // A null callback from Lua replaces the default no-op, and Report checks for null.
         loader.callback = luaCallback;
@@ -350,7 +350,7 @@ public static class GameObjectTextureExtension
 		}
 
 		obj.cancel_load_sprite();
-        GameObjectSpriteLoader loader = obj.AddComponent<GameObjectSpriteLoader>() as GameObjectSpriteLoader;
+        GameObjectSpriteLoader loader = obj.AddComponent<GameObjectSpriteLoader>();
         loader.LoadSpriteWithURL(url, holder);
         loader.callback = luaCallback;
         // cachePath is stored but the loader never reads it. The disk cache location always comes
@@ -367,7 +367,7 @@ public static class GameObjectTextureExtension
 		}
 
 		obj.cancel_load_texture();
-        GameObjectTextureLoader loader = obj.AddComponent<GameObjectTextureLoader>() as GameObjectTextureLoader;
+        GameObjectTextureLoader loader = obj.AddComponent<GameObjectTextureLoader>();
         loader.LoadTextureWithURL(url, holder);
         loader.callback = luaCallback;
         loader.Work();
@@ -382,7 +382,7 @@ public static class GameObjectTextureExtension
 		}
 
 		obj.cancel_load_texture();
-        GameObjectTextureLoader loader = obj.AddComponent<GameObjectTextureLoader>() as GameObjectTextureLoader;
+        GameObjectTextureLoader loader = obj.AddComponent<GameObjectTextureLoader>();
         loader.LoadTextureWithURL(url, holder);
         loader.callback = luaCallback;
         loader.cachePath = cachePath;

@@ -252,7 +252,6 @@ public class ClientNetWorkHttpRequest : MonoBehaviour {
                 }
             } else {
                 string jsonresult = webRequest.downloadHandler.text;
-                JSONObject obj = new JSONObject(jsonresult);
                 if (luaCallback != null) {
                     // Success only means the transport worked; the raw body goes back with code 0
                     // whatever it contains.

@@ -35,7 +35,6 @@ public class NetWorkManagerForUnity{
 		DownLoadTaskForUnity task = new DownLoadTaskForUnity ();
 		task.SetDownLoadInfo (url, inbg, priority);
 		allTasks [url] = task;
-		task.BeginDownLoad ();
 		downLoadHandler.StartCoroutine (task.BeginDownLoad ());
 	}
 }

@@ -66,8 +66,7 @@ public class WebResourceLoader : MonoBehaviour
                     request.downloadHandler = new DownloadHandlerTexture();
                     break;
                 case WebResourceType.AssetBundle:
-                    var re = new DownloadHandlerAssetBundle(url, 0);
-                    request.downloadHandler = re;
+                    request.downloadHandler = new DownloadHandlerAssetBundle(url, 0);
                     break;
                 case WebResourceType.Audio:
                     request.downloadHandler = new DownloadHandlerAudioClip(url, audioType);

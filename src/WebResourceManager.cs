@@ -104,8 +104,7 @@ public class WebResourceManager : MonoBehaviour {
     }
     private string UrlFromPath(string path)
     {
-        path = "file://" + path;
-        return path;
+        return "file://" + path;
     }
     private WebResourceLoader CreateLoaderWithType(WebResourceLoader.WebResourceType type, string url, WebResourceLoader.WebResourceLoaderDelegate luaCallback)
     {
