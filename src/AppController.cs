@@ -16,7 +16,7 @@ public class AppController : MonoBehaviour
 	public delegate void AppControllerDelegate(int state);
 
 	[CSharpCallLua]
-	public delegate SpriteAtlas AppControllerCreateAtlasDelegate(string rag);
+	public delegate SpriteAtlas AppControllerCreateAtlasDelegate(string atlasTag);
     #endregion  
 
     public AppController.AppControllerDelegate appStateDelegate = (state) => { };
@@ -43,23 +43,23 @@ public class AppController : MonoBehaviour
         SetMutiTouchEnabled(false);
     }
 
-    private void SpriteAtlasManager_atlasRequested(string arg1, Action<SpriteAtlas> arg2)
+    private void SpriteAtlasManager_atlasRequested(string atlasTag, Action<SpriteAtlas> callback)
     {
         if(createAtlasDelegate != null)
         {
-            var atlas = createAtlasDelegate.Invoke(arg1);
+            var atlas = createAtlasDelegate.Invoke(atlasTag);
             if(atlas != null)
             {
-                arg2(atlas);
+                callback(atlas);
             }
             else
             {
-                Debug.LogError("创建图集失败:" + arg1 );
+                Debug.LogError("创建图集失败:" + atlasTag );
             }
         }
         else
         {
-            Debug.LogError("没有设置代理，无法创建图集:" + arg1);
+            Debug.LogError("没有设置代理，无法创建图集:" + atlasTag);
         }
     }
 
