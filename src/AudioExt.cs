@@ -685,8 +685,7 @@ public class GameObjectAudioPlayer : MonoBehaviour {
                 Debug.Log(request.error);
                 change_state_to(PlayerState.Complete);
             } else {
-                DownloadHandlerAudioClip res = (DownloadHandlerAudioClip)request.downloadHandler;
-                source.clip = res.audioClip;
+                source.clip = handler.audioClip;
                 // A clip that was already playing again by the time the download returns is
                 // started directly, any other state is driven through the state machine so the
                 // delegate gets told.

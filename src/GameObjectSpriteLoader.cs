@@ -230,7 +230,7 @@ public class GameObjectSpriteLoader : MonoBehaviour
         // the CPU.
         using (UnityWebRequest request = new UnityWebRequest(url))
         {
-            DownloadHandler handle = new DownloadHandlerTexture(true);
+            DownloadHandlerTexture handle = new DownloadHandlerTexture(true);
             request.downloadHandler = handle;
 
             yield return request.SendWebRequest();
@@ -244,7 +244,7 @@ public class GameObjectSpriteLoader : MonoBehaviour
             }
             else
             {
-                Texture2D tex = (handle as DownloadHandlerTexture).texture;
+                Texture2D tex = handle.texture;
                 // Pivot at the centre and covering the whole texture. A new Sprite is made for
                 // every download.
                 Sprite sprite = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2(0.5f, 0.5f));

@@ -188,7 +188,7 @@ public class GameObjectTextureLoader : MonoBehaviour
         requestSended = true;
         using (UnityWebRequest request = new UnityWebRequest(url))
         {
-            DownloadHandler handle = new DownloadHandlerTexture(true);
+            DownloadHandlerTexture handle = new DownloadHandlerTexture(true);
             request.downloadHandler = handle;
 
             yield return request.SendWebRequest();
@@ -202,7 +202,7 @@ public class GameObjectTextureLoader : MonoBehaviour
             {
                 // This exact texture instance goes into the shared cache, so all objects showing
                 // this URL share one Texture2D.
-                Texture2D tex = (handle as DownloadHandlerTexture).texture;
+                Texture2D tex = handle.texture;
 
                 SetTexture(tex);
                 Report(true,tex,this.url,"");
