@@ -11,7 +11,7 @@ using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The web jobs from Lua (J16-J19) against an HttpListener on 127.0.0.1.</summary>
+/// <summary>The web jobs from Lua (images, web resources, requests, downloads) against an HttpListener on 127.0.0.1.</summary>
 public class WebTests : IDisposable
 {
     // A 2x3 RGBA PNG.
@@ -91,7 +91,7 @@ public class WebTests : IDisposable
     }
 
     [Fact]
-    public void J16_SpriteAndTextureReachTheirTargetsAndAreKeptOnDisk()
+    public void SpriteAndTextureReachTheirTargetsAndAreKeptOnDisk()
     {
         Run(@"
 local a = CS.UnityEngine.GameObject('a')
@@ -114,7 +114,7 @@ end)", "texture\ttrue\t2\t3\ttrue");
     }
 
     [Fact]
-    public void J16_ImagesReadFromTheDiskCacheReportTheRequestedUrl()
+    public void ImagesReadFromTheDiskCacheReportTheRequestedUrl()
     {
         Directory.CreateDirectory(Path.Combine(app.PersistentData, "png"));
         File.WriteAllBytes(Path.Combine(app.PersistentData, "png", GameObjectSpriteLoader.Md5Encrypt(Base + "gone.png")), Png);
@@ -130,7 +130,7 @@ cube:load_texture(url, nil, function(ok, tex, u) print('texture', ok, u) end)", 
     }
 
     [Fact]
-    public void J16_MemoryCacheIsSharedByUrlWithAUserPerObjectAndReleased()
+    public void MemoryCacheIsSharedByUrlWithAUserPerObjectAndReleased()
     {
         Run(@"
 local m = CS.WebTextureCacheManager
@@ -158,7 +158,7 @@ end)", "second url\tfalse\ttrue");
     }
 
     [Fact]
-    public void J16_FailureAndMissingTargetReportFalse()
+    public void FailureAndMissingTargetReportFalse()
     {
         Run(@"
 local a = CS.UnityEngine.GameObject('a')
@@ -177,7 +177,7 @@ c:after(0.3, function() print('waited') end)", "waited");
     }
 
     [Fact]
-    public void J17_WebResourceManagerLoadsTexturesSpritesAndAudio()
+    public void WebResourceManagerLoadsTexturesSpritesAndAudio()
     {
         File.WriteAllBytes(Path.Combine(app.Root, "tone.wav"), Wav(8000, 2000));
         Run($@"
@@ -197,7 +197,7 @@ m:LoadWavAtPath('{app.Root}/tone.wav', function(ok, c) print('path', ok, c.lengt
     }
 
     [Fact]
-    public void J18_RequestPostsMergedParamsWithHeaders()
+    public void RequestPostsMergedParamsWithHeaders()
     {
         Run(@"
 local net = CS.UnityEngine.GameObject('net')
@@ -221,7 +221,7 @@ end)", "failed\t-1\tHTTP/1.1 404 Not Found");
     }
 
     [Fact]
-    public void J29_WebResourceLoaderLoadsAnAssetBundle()
+    public void WebResourceLoaderLoadsAnAssetBundle()
     {
         Run(@"
 local l = CS.UnityEngine.GameObject('l'):AddComponent(typeof(CS.WebResourceLoader))
@@ -231,7 +231,7 @@ l:StartWorking()", "bundle\ttrue\thello.bytes");
     }
 
     [Fact]
-    public void J19_DownloadToCacheOncePerUrl()
+    public void DownloadToCacheOncePerUrl()
     {
         typeof(NetWorkManagerForUnity).GetField("instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
         Run(@"
