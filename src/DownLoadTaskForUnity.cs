@@ -111,7 +111,7 @@ public class DownLoadTaskForUnity{
 		NativeCommunicater.recive_report_download_task_report (url, (int)state, cbyte, tbytes, ecode, errmsg);
 	}
 	public IEnumerator BeginDownLoad(){
-		var request = UnityWebRequest.Get (url);
+		using var request = UnityWebRequest.Get (url);
 		DownloadHandlerBuffer bufferHandler = new DownloadHandlerBuffer();
 		request.downloadHandler = bufferHandler;
 		ChangeStateTo (DownLoadState.IHDownloadStatusDownloading,0,0,0,"");
@@ -119,7 +119,6 @@ public class DownLoadTaskForUnity{
 		if (request.isNetworkError || request.isHttpError) {
 			// On failure, tbytes is 0 and ecode carries the HTTP response code.
 			ChangeStateTo (DownLoadState.IHDownloadStatusFailed, (int)request.downloadedBytes, 0,(int)request.responseCode,request.error);
-			request.Dispose ();
 			yield break;
 		}
 		if (request.isDone) {
@@ -142,7 +141,6 @@ public class DownLoadTaskForUnity{
 			Debug.Log ("下载完成:" +GetFileFullPath());
 			// On success, the errmsg slot carries the file's full path.
 			ChangeStateTo (DownLoadState.IHDownloadStatusFinished, (int)request.downloadedBytes, 0,0,file.FullName);
-			request.Dispose ();
 			yield break;
 
 
