@@ -188,8 +188,7 @@ m:LoadSprite(base .. 'img.png', function(ok, s) print('sprite', ok, s.rect.width
 m:LoadWav(base .. 'tone.wav', function(ok, c) print('wav', ok, c.length) end)
 m:LoadMp3(base .. 'none.mp3', function(ok, c, url) print('mp3', ok, c, url) end)
 m:LoadWavAtPath('{app.Root}/tone.wav', function(ok, c) print('path', ok, c.length) end)", "path\ttrue\t0.25");
-        app.StepUntil(() => app.Log.Any(l => l.StartsWith("mp3")) && app.Log.Any(l => l.StartsWith("wav")) && app.Log.Any(l => l.StartsWith("sprite"))
-            && app.Log.Any(l => l.StartsWith("texture")));
+        app.StepUntil(() => new[] { "mp3", "wav", "sprite", "texture" }.All(start => app.Log.Any(l => l.StartsWith(start))));
         Assert.Contains("rejected\tfalse\tfalse", app.Log);
         Assert.Contains("texture\ttrue\t2\t3", app.Log);
         Assert.Contains("sprite\ttrue\t2.0\t3.0", app.Log);
